@@ -1,0 +1,7 @@
+using Mediator;
+
+namespace Daldavex.Player.Application.Commands.ScheduledAudioPlaylists;
+
+public class FinishScheduledAudioPlaylistCommand : IRequest
+{
+}

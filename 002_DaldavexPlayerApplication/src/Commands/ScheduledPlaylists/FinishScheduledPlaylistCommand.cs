@@ -1,0 +1,7 @@
+using Mediator;
+
+namespace Daldavex.Player.Application.Commands.ScheduledPlaylists;
+
+public class FinishScheduledPlaylistCommand : IRequest
+{
+}

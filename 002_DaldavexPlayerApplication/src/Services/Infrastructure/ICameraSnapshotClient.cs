@@ -1,0 +1,9 @@
+namespace Daldavex.Player.Application.Services.Infrastructure;
+
+public interface ICameraSnapshotClient
+{
+    /// <summary>
+    /// Returns the raw image bytes fetched from the camera URL within the given timeout in seconds.
+    /// </summary>
+    Task<byte[]> DownloadAsync(string url, int timeoutSeconds);
+}

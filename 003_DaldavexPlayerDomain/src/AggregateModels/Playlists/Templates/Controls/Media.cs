@@ -1,0 +1,18 @@
+namespace Daldavex.Player.Domain.AggregateModels.Playlists.Templates.Controls;
+
+/// <summary>
+/// One entry inside a media slider; only a non-blank MediaId is collected by
+/// TemplateRoot.GetMediaIds.
+/// </summary>
+public class Media : BaseControl
+{
+    public string MediaId { get; set; }
+    public string MediaUrl { get; set; }
+    public string Url { get; set; }
+    public string Type { get; set; }
+    public int Volume { get; set; }
+    public string Effect { get; set; }
+    public int Start { get; set; }
+    public int Duration { get; set; }
+    public string Stretch { get; set; }
+}
