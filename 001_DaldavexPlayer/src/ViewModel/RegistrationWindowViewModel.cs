@@ -6,7 +6,6 @@ using Daldavex.Player.Application.DTOs.Logging;
 using Daldavex.Player.Application.DTOs.Registration;
 using Daldavex.Player.Application.Services;
 using Daldavex.Player.Application.Services.Presentation;
-using Daldavex.Player.Common.Exceptions;
 using Daldavex.Player.Helpers;
 using Daldavex.Player.Services;
 using CommunityToolkit.Mvvm.Input;

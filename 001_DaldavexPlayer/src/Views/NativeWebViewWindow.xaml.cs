@@ -3,7 +3,6 @@ using Microsoft.Web.WebView2.Core;
 using System.Windows.Interop;
 using Daldavex.Player.Application.DTOs.Logging;
 using Daldavex.Player.Application.Enums;
-using Daldavex.Player.Common.Helpers;
 using Daldavex.Player.Extensions;
 using Daldavex.Player.Infrastructure.DTOs.Player;
 using Daldavex.Player.ViewModel;

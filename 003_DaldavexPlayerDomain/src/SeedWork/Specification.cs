@@ -10,6 +10,18 @@ namespace Daldavex.Player.Domain.SeedWork;
 /// as compiled.
 /// </summary>
 public abstract class Specification<T> {
+    /// <summary>
+    /// 1-based page; a negative PageSize, the default, turns paging off.
+    /// </summary>
+    public int PageNumber { get; set; } = 1;
+    public int PageSize { get; set; } = -1;
+    public List<OrderBy> Orders { get; } = [];
+    public List<Expression<Func<T, object>>> Includes { get; } = [];
+
+    public void DisablePagination() {
+        PageSize = -1;
+    }
+
     public abstract Expression<Func<T, bool>> ToExpression();
 }
 

@@ -132,7 +132,7 @@ namespace Daldavex.Player.Infrastructure.Services
         private bool VerifyHash(FileHashAlgorithm hashAlgorithm, string filePath, string hash)
         {
             // Any algorithm other than Sha256 is checked as MD5.
-            return hashAlgorithm == FileHashAlgorithm.Sha256 ? _cryptoTool.VerifySha256HashFromFilePath(filePath, hash) : _cryptoTool.VerifyMd5HashFromFilePath(filePath, hash);
+            return hashAlgorithm == FileHashAlgorithm.SHA256 ? _cryptoTool.VerifySha256HashFromFilePath(filePath, hash) : _cryptoTool.VerifyMd5HashFromFilePath(filePath, hash);
         }
     }
 }

@@ -12,6 +12,13 @@ public partial class Notification : Entity, IAggregateRoot
     {
     }
 
+    public Notification(string eventId, string eventDate)
+    {
+        Id = Guid.NewGuid().ToString();
+        EventId = eventId;
+        EventDate = eventDate;
+    }
+
     public string Id { get; private set; }
     public string EventId { get; private set; }
     public string EventDate { get; private set; }

@@ -1,0 +1,7 @@
+using Daldavex.Player.Domain.SeedWork;
+
+namespace Daldavex.Player.Domain.AggregateModels.AudioPlaylists;
+
+public interface IAudioPlaylistsRepository : IRepository<int, AudioPlaylist>
+{
+}

@@ -1,0 +1,7 @@
+using Daldavex.Player.Domain.SeedWork;
+
+namespace Daldavex.Player.Domain.AggregateModels.Media;
+
+public interface IMultimediaRepository : IRepository<Guid, Multimedia>
+{
+}

@@ -1,0 +1,7 @@
+using Daldavex.Player.Domain.SeedWork;
+
+namespace Daldavex.Player.Domain.AggregateModels.Status;
+
+public interface IStatusRepository : ISystemRegistryRepository<Status>
+{
+}

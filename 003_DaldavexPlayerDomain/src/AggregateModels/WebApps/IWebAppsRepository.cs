@@ -1,0 +1,7 @@
+using Daldavex.Player.Domain.SeedWork;
+
+namespace Daldavex.Player.Domain.AggregateModels.WebApps;
+
+public interface IWebAppsRepository : IRepository<Guid, WebApp>
+{
+}
