@@ -5,7 +5,7 @@ namespace Daldavex.Player.Updater.Application.Services
         bool AutoRestartEnabled();
         bool AutoUpdateWindowsEnabled();
         /// <summary>
-        /// Returns empty text when the value is unset.
+        /// Returns "03:00" when the value is unset.
         /// </summary>
         string GetAutoRestartTime();
     }

@@ -4,7 +4,7 @@ namespace Daldavex.Player.Updater.Application.Services
     {
         void UpdateWindows();
         /// <summary>
-        /// Both return false only on an exception.
+        /// Both return false when the task could not be changed.
         /// </summary>
         bool DisableAutoUpdateWindowsTask();
         bool UpdateAutoUpdateWindowsTask(string autoRestartTime);

@@ -9,8 +9,8 @@ namespace Daldavex.Player.Updater.Infrastructure.Extensions
     public static class DependencyInjectionExtensions
     {
         /// <summary>
-        /// All services are singletons, so settings stay cached for the whole process; FileService
-        /// and LoggerService still create scopes for each call.
+        /// All services are singletons, created once for the whole process; settings are still read
+        /// from the registry on each call.
         /// </summary>
         public static IServiceCollection AddInfrastructureServices(this IServiceCollection services)
         {

@@ -14,7 +14,7 @@ internal class FileService : IFileService
     public void DeleteDirectory(string path)
     {
         var directoryInfo = new DirectoryInfo(path);
-        directoryInfo.Delete(true);
+        if (directoryInfo.Exists) directoryInfo.Delete(true);
     }
 
     /// <summary>

@@ -17,6 +17,8 @@ public class ProcessService : IProcessService
     {
         foreach (string processName in processes)
         {
+            if (string.IsNullOrEmpty(processName)) continue;
+
             Process[] appsOpen = Process.GetProcessesByName(processName);
 
             if (appsOpen.Length == 0) continue;
@@ -34,6 +36,8 @@ public class ProcessService : IProcessService
     {
         foreach (string app in listApps)
         {
+            if (string.IsNullOrEmpty(app)) continue;
+
             FileInfo executableApp = new FileInfo(app);
 
             if (!executableApp.Exists)
