@@ -21,10 +21,10 @@ namespace Daldavex.Player.ViewModel
             this.loggerService = loggerService;
             // Logging runs first, so the action is recorded even when the navigation task then
             // faults.
-            ShowSettingsCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.ShowSettings, origin); return navigationService.ShowSettingsWindowAsync(); });
-            SwitchFullScreenCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.SwitchFullScreen, origin); return navigationService.SwitchFullScreenAsync(); });
+            ShowSettingsCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.Settings, origin); return navigationService.ShowSettingsWindowAsync(); });
+            SwitchFullScreenCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.Fullscreen, origin); return navigationService.SwitchFullScreenAsync(); });
             // The about window always opens on the Info tab from this command.
-            ShowAboutInfoCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.ShowAboutInfo, origin); return navigationService.ShowAboutWindowAsync(Domain.Entities.SettingsAboutTab.Info); });
+            ShowAboutInfoCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.About, origin); return navigationService.ShowAboutWindowAsync(Domain.Entities.SettingsAboutTab.Info); });
         }
 
         public ICommand ShowSettingsCommand { get; }

@@ -258,7 +258,7 @@ public class PlayerControlViewModel : BaseViewModel
 
     public void LogContextMenuOpened(UserActionWindow window)
     {
-        _userActionLogger.Log("ContextMenu.Opened", UserActionSource.ContextMenu, window, UserActionMenu.WebView);
+        _userActionLogger.Log("ContextMenu.Opened", UserActionSource.Mouse, window, UserActionMenu.WebView);
     }
 
     /// <summary>

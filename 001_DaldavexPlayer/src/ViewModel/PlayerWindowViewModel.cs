@@ -266,11 +266,11 @@ public class PlayerWindowViewModel : BaseViewModel, INavigable<EventArgs>
             return;
         }
 
-        var userActionSource = menu == UserActionMenu.Navradio
-            ? UserActionSource.NavradioContextMenu
-            : UserActionSource.ContextMenu;
+        var userActionSource = menu == UserActionMenu.Taskbar
+            ? UserActionSource.Taskbar
+            : UserActionSource.Mouse;
 
-        _userActionLogger.Log("ContextMenu.Opened", userActionSource, UserActionWindow.Player, menu);
+        _userActionLogger.Log("ContextMenu.Opened", userActionSource, UserActionWindow.PlayerWindow, menu);
     }
 
     /// <summary>
@@ -294,8 +294,8 @@ public class PlayerWindowViewModel : BaseViewModel, INavigable<EventArgs>
         FullScreenEnabled = !FullScreenEnabled;
         _userActionLogger.Log(
             "Fullscreen.Changed",
-            window: UserActionWindow.Player,
-            outputSummary: FullScreenEnabled ? "On" : "Off");
+            window: UserActionWindow.PlayerWindow,
+            result: FullScreenEnabled ? "On" : "Off");
     }
 
     /// <summary>

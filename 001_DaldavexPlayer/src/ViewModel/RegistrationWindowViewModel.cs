@@ -143,16 +143,16 @@ public class RegistrationWindowViewModel : BaseViewModel, INavigable<IRegistrati
 	private void SwitchFullScreen(UserActionOrigin origin)
 	{
 		// The command is logged before the toggle, and the state is logged after it, so the
-		// description records the new value.
+		// result records the new value.
 		_userActionLogger.LogCommand(UserActionCommand.Fullscreen, origin);
 		FullScreenEnabled = !FullScreenEnabled;
-		_userActionLogger.Log("Fullscreen.Changed", window: UserActionWindow.RegistrationScreen,
-			description: FullScreenEnabled ? "On" : "Off");
+		_userActionLogger.Log("Fullscreen.Changed", window: UserActionWindow.RegistrationWindow,
+			result: FullScreenEnabled ? "On" : "Off");
 	}
 
 	private Task OnShowAboutInfo(UserActionOrigin origin)
 	{
-		_userActionLogger.LogCommand(UserActionCommand.AboutInfo, origin);
+		_userActionLogger.LogCommand(UserActionCommand.About, origin);
 		return _navigationService.ShowAboutWindowAsync();
 	}
 }

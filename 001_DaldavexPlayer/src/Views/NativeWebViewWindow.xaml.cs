@@ -83,7 +83,7 @@ public partial class NativeWebViewWindow : Window
 
     private void OnContextMenuRequested(object? sender, CoreWebView2ContextMenuRequestedEventArgs args)
     {
-        PlayerContextMenuHelper.Handle(args, _playerControlViewModel, UserActionWindow.NativeWebView);
+        PlayerContextMenuHelper.Handle(args, _playerControlViewModel, UserActionWindow.NativeWebViewWindow);
     }
 
     /// <summary>

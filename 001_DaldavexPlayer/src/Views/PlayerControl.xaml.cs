@@ -229,7 +229,7 @@ public partial class PlayerControl : UserControl
     private void ContextMenuRequested(object sender, CoreWebView2ContextMenuRequestedEventArgs args)
     {
         if (ViewModel == null) return;
-        PlayerContextMenuHelper.Handle(args, ViewModel, UserActionWindow.Main);
+        PlayerContextMenuHelper.Handle(args, ViewModel, UserActionWindow.PlayerWindow);
     }
 
     /// <summary>

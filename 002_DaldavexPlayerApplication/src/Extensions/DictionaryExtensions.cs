@@ -38,7 +38,7 @@ public static class DictionaryExtensions
     /// Unparsable, null or overflowing values such as "abc" or "99999999999" return defaultValue
     /// instead of throwing.
     /// </summary>
-    public static int TryGetIntOrDefault<TKey>(this IReadOnlyDictionary<TKey, string>? dictionary, TKey key, int defaultValue)
+    public static int TryGetIntOrDefault<TKey>(this IReadOnlyDictionary<TKey, string>? dictionary, TKey key, int defaultValue = 0)
     {
         try
         {

@@ -5,7 +5,6 @@ using Daldavex.Player.Application.Services.Infrastructure;
 using Daldavex.Player.Domain.AggregateModels.Media;
 using Daldavex.Player.Domain.AggregateModels.Media.Specifications;
 using Daldavex.Player.Domain.AggregateModels.WebApps;
-using Daldavex.Player.Domain.AggregateModels.WebApps.Specifications;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -26,7 +26,7 @@ namespace Daldavex.Player.Views.Command
             // The parameter may be any object; anything that is not a UserActionOrigin becomes
             // null, so the origin source and window are logged as null.
             var userActionOrigin = parameter as UserActionOrigin;
-            userActionLogger.LogCommand(UserActionCommand.ExitApp, userActionOrigin);
+            userActionLogger.LogCommand(UserActionCommand.Exit, userActionOrigin);
             userActionLogger.Log("App.Exit", userActionOrigin?.Source, userActionOrigin?.Window);
             // Both log calls come before shutdown so the exit is recorded before the process
             // starts to stop.

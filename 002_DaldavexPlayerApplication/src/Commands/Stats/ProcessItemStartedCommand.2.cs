@@ -23,6 +23,8 @@ using Newtonsoft.Json.Linq;
 
 namespace Daldavex.Player.Application.Commands.Stats
 {
+	using Settings = DTOs.Settings.Settings;
+
 	internal class ProcessItemStartedCommandHandler(
 		ISettingsProviderService settingsProviderService,
 		ILoggerService loggerService,
@@ -183,7 +185,7 @@ namespace Daldavex.Player.Application.Commands.Stats
 			var evidence = new ProofOfDisplayEvidence(
 				playlistId: playlist.PlaylistId,
 				playlistVersion: playlist.Version,
-				expiresAt: expiresAt,
+				expirationDate: expiresAt,
 				triggerType: triggerType);
 
 			var cameraCaptures = flushedCaptures.Select(capture => new CameraCapture(
@@ -228,13 +230,13 @@ namespace Daldavex.Player.Application.Commands.Stats
 				var result = await proofOfDisplayService.CaptureAsync(camera, filePath);
 
 				return new PendingCapture(
-					id: captureId,
-					cameraId: camera.Id,
-					cameraName: camera.Name,
-					itemId: itemId,
-					campaignId: campaignId,
-					filePath: filePath,
-					succeeded: result.Success);
+					Id: captureId,
+					CameraId: camera.Id,
+					CameraName: camera.Name,
+					ItemId: itemId,
+					CampaignId: campaignId,
+					FilePath: filePath,
+					Succeeded: result.Success);
 			});
 
 			// The cameras run concurrently, so the total wait is the longest camera delay, not the

@@ -5,7 +5,8 @@ using Daldavex.Player.Application.Services.Infrastructure.Api;
 using Daldavex.Player.Application.Strategies.Tasks;
 using Daldavex.Player.Domain.AggregateModels.Tasks;
 using Mediator;
-using Task = Daldavex.Player.Domain.AggregateModels.Tasks.Task;
+using Microsoft.Extensions.DependencyInjection;
+using DomainTask = Daldavex.Player.Domain.AggregateModels.Tasks.Task;
 using DtoTasks = Daldavex.Player.Application.DTOs.Api.Tasks;
 
 namespace Daldavex.Player.Application.Commands.Tasks;
@@ -33,7 +34,7 @@ public class ProcessTaskCommandHandler(IServiceProvider serviceProvider,
             return Unit.Value;
         }
 
-        var executing = new Task(request.TaskId, operation, request.Params);
+        var executing = new DomainTask(request.TaskId, operation, request.Params);
         // Register the task
         executing.ChangeState(TaskStates.InProgress);
         // Saved as InProgress before running, so the duplicate check above finds it during

@@ -34,3 +34,12 @@ public enum UserActionWindow
     RegistrationWindow,
     NativeWebViewWindow,
 }
+
+/// <summary>
+/// Where a user command came from; settable so XAML can pass one as a command parameter.
+/// </summary>
+public class UserActionOrigin
+{
+    public UserActionSource? Source { get; set; }
+    public UserActionWindow? Window { get; set; }
+}

@@ -1,5 +1,3 @@
-using Daldavex.Player.Application.Helpers;
-using Daldavex.Player.Domain.AggregateModels.Devices;
 
 namespace Daldavex.Player.Application.DTOs.Startup;
 

@@ -6,7 +6,7 @@ using Daldavex.Player.Application.Services.Infrastructure.Api;
 using Daldavex.Player.Domain.AggregateModels.AudioPlaylists;
 using Daldavex.Player.Domain.AggregateModels.ScheduledAudioPlaylists.Events;
 using Mediator;
-using Playlists = Daldavex.Player.Domain.AggregateModels.Playlists;
+using DomainPlaylists = Daldavex.Player.Domain.AggregateModels.Playlists;
 
 namespace Daldavex.Player.Application.DomainEventHandlers.ScheduledAudioPlaylists
 {
@@ -96,9 +96,9 @@ namespace Daldavex.Player.Application.DomainEventHandlers.ScheduledAudioPlaylist
         /// Reuses the visual playlist MediaResource type so audio files go through the same
         /// download validation.
         /// </summary>
-        private static IEnumerable<Playlists.MediaResource> MakeMultimedia(AudioItemsResponse itemsResponse)
+        private static IEnumerable<DomainPlaylists.MediaResource> MakeMultimedia(AudioItemsResponse itemsResponse)
         {
-            return itemsResponse.Multimedia.Select(media => new Playlists.MediaResource(media.MultimediaId, media.Extension, media.Length, media.MediaType, media.Name, media.Properties, media.Md5, media.Width, media.Height, media.Shared, media.InternalId, media.ParentId));
+            return itemsResponse.Multimedia.Select(media => new DomainPlaylists.MediaResource(media.MultimediaId, media.Extension, media.Length, media.MediaType, media.Name, media.Properties, media.Md5, media.Width, media.Height, media.Shared, media.InternalId, media.ParentId));
         }
     }
 }

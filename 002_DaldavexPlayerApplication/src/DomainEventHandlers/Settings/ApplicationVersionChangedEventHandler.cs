@@ -26,7 +26,7 @@ namespace Daldavex.Player.Application.DomainEventHandlers.Settings
         private readonly ISystemService _systemService;
 
         private readonly SettingsCollection _settingsCollection;
-        private readonly Status _status;
+        private readonly Domain.AggregateModels.Status.Status _status;
 
         public ApplicationVersionChangedEventHandler(ILoggerService loggerService,
             IPlaylistsRepository playlistsRepository, IRestrictionsService restrictionsService,

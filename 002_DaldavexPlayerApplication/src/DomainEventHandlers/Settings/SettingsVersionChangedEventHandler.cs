@@ -4,7 +4,7 @@ using Daldavex.Player.Application.Services.Infrastructure;
 using Daldavex.Player.Application.Services.Infrastructure.Api;
 using Daldavex.Player.Domain.AggregateModels.Settings.Events;
 using Mediator;
-using Domain = Daldavex.Player.Domain.AggregateModels.Settings;
+using DomainSettings = Daldavex.Player.Domain.AggregateModels.Settings;
 
 namespace Daldavex.Player.Application.DomainEventHandlers.Settings;
 
@@ -15,13 +15,13 @@ namespace Daldavex.Player.Application.DomainEventHandlers.Settings;
 internal class SettingsVersionChangedEventHandler(ILoggerService loggerService,
     IRegistrationService registrationService,
     ISettingsProviderService settingsProviderService,
-    Domain.ISettingsRepository settingsRepository,
+    DomainSettings.ISettingsRepository settingsRepository,
     ISettingsService settingsService) : INotificationHandler<SettingsVersionChangedEvent>
 {
     private readonly ILoggerService _loggerService = loggerService;
     private readonly IRegistrationService _registrationService = registrationService;
     private readonly ISettingsProviderService _settingsProviderService = settingsProviderService;
-    private readonly Domain.ISettingsRepository _settingsRepository = settingsRepository;
+    private readonly DomainSettings.ISettingsRepository _settingsRepository = settingsRepository;
     private readonly ISettingsService _settingsService = settingsService;
 
     public async ValueTask Handle(SettingsVersionChangedEvent notification, CancellationToken cancellationToken)
@@ -170,7 +170,7 @@ internal class SettingsVersionChangedEventHandler(ILoggerService loggerService,
     /// A null day list stays null rather than becoming empty, keeping "not set" distinct from "no
     /// hours".
     /// </summary>
-    private static Domain.OperationHours? BuildOperationHours(OperationHoursResponse? response)
+    private static DomainSettings.OperationHours? BuildOperationHours(OperationHoursResponse? response)
     {
         if (response is null)
         {
@@ -179,13 +179,13 @@ internal class SettingsVersionChangedEventHandler(ILoggerService loggerService,
 
         return new()
         {
-            Monday = response.Monday?.Select(daytime => new Domain.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
-            Tuesday = response.Tuesday?.Select(daytime => new Domain.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
-            Wednesday = response.Wednesday?.Select(daytime => new Domain.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
-            Thursday = response.Thursday?.Select(daytime => new Domain.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
-            Friday = response.Friday?.Select(daytime => new Domain.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
-            Saturday = response.Saturday?.Select(daytime => new Domain.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
-            Sunday = response.Sunday?.Select(daytime => new Domain.Daytime(daytime.StartTime, daytime.StopTime)).ToList()
+            Monday = response.Monday?.Select(daytime => new DomainSettings.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
+            Tuesday = response.Tuesday?.Select(daytime => new DomainSettings.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
+            Wednesday = response.Wednesday?.Select(daytime => new DomainSettings.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
+            Thursday = response.Thursday?.Select(daytime => new DomainSettings.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
+            Friday = response.Friday?.Select(daytime => new DomainSettings.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
+            Saturday = response.Saturday?.Select(daytime => new DomainSettings.Daytime(daytime.StartTime, daytime.StopTime)).ToList(),
+            Sunday = response.Sunday?.Select(daytime => new DomainSettings.Daytime(daytime.StartTime, daytime.StopTime)).ToList()
         };
     }
 

@@ -5,7 +5,7 @@ using Daldavex.Player.Application.Services;
 using Daldavex.Player.Application.Services.Infrastructure;
 using Daldavex.Player.Application.Services.Infrastructure.Api;
 using Daldavex.Player.Domain.AggregateModels.AudioPlaylists;
-using Daldavex.Player.Domain.AggregateModels.AudioPlaylists.Specifications;
+using Daldavex.Player.Domain.AggregateModels.ScheduledAudioPlaylists.Specifications;
 using Daldavex.Player.Domain.AggregateModels.Playlists;
 using Daldavex.Player.Domain.AggregateModels.Playlists.Templates;
 using Daldavex.Player.Domain.AggregateModels.Playlists.Templates.Controls;

@@ -15,7 +15,6 @@ using Daldavex.Player.Domain.AggregateModels.Status.Events;
 using TemplateResponse = Daldavex.Player.Application.DTOs.Api.Playlists.PlaylistResponse;
 using MediaResourceResponse = Daldavex.Player.Application.DTOs.Api.Playlists.MediaResourceResponse;
 using ItemResponse = Daldavex.Player.Application.DTOs.Api.Playlists.ItemResponse;
-using ItemId = Daldavex.Player.Domain.AggregateModels.Playlists.Identifier.ItemId;
 using ItemsResponse = Daldavex.Player.Application.DTOs.Api.Playlists.ItemsResponse;
 using ItemTemplateResponse = Daldavex.Player.Application.DTOs.Api.Playlists.ItemTemplateResponse;
 

@@ -45,7 +45,7 @@ internal class ReportRestartTaskStatusAfterRegistrationEventHandler(
         tasksRepository.UnitOfWork.SaveChanges();
     }
 
-    private async System.Threading.Tasks.Task ReportStatusAsync(Domain.AggregateModels.Tasks.Task task)
+    private async global::System.Threading.Tasks.Task ReportStatusAsync(Domain.AggregateModels.Tasks.Task task)
     {
         try
         {

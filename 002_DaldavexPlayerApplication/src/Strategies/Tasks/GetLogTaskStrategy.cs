@@ -58,7 +58,7 @@ public class GetLogTaskStrategy : ITaskStrategy
                 var uploaded = await _uploadService.UploadAsync(new UploadTask(signedUrl.UploadUrl, temporalLogFilePath));
                 _fileStorageService.DeleteFile(temporalLogFilePath);
                 var status = uploaded ? TaskStates.Done : TaskStates.Incomplete;
-                await _mediator.Send(new ProcessCompletedTaskCommand(taskId, status, ResultMessage: null));
+                await _mediator.Send(new ProcessCompletedTaskCommand(taskId, status, resultMessage: null));
             });
 
             // The first value is false while the work continues in the background, so the task

@@ -110,9 +110,9 @@ public class ScreenShotTaskStrategy : ITaskStrategy
 
         var currentItem = _playbackService.CurrentPlayingItem;
         // When nothing is playing, the playlist id and version are sent as empty strings.
-        await _mediator.Send(new ReportOnDemandProofOfDisplayCommand(PlaylistId: currentItem?.PlaylistId ?? string.Empty,
-             PlaylistVersion: currentItem?.PlaylistVersion ?? string.Empty,
-             Captures: captures));
+        await _mediator.Send(new ReportOnDemandProofOfDisplayCommand(playlistId: currentItem?.PlaylistId ?? string.Empty,
+             playlistVersion: currentItem?.PlaylistVersion ?? string.Empty,
+             captures: captures));
 
         return BuildCaptureResultMessage(captures);
     }
@@ -152,6 +152,6 @@ public class ScreenShotTaskStrategy : ITaskStrategy
         IEnumerable<PendingCapture> captures)
     {
         return JsonConvert.SerializeObject(captures.Select(capture =>
-            new ScreenshotCaptureResult(CameraName: capture.CameraName, Id: capture.Id, Succeeded: capture.Succeeded)));
+            new ScreenshotCaptureResult(CaptureName: capture.CameraName, CaptureId: capture.Id, Success: capture.Succeeded)));
     }
 }

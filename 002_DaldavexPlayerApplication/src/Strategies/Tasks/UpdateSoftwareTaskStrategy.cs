@@ -16,12 +16,12 @@ public class UpdateSoftwareTaskStrategy : ITaskStrategy
     private readonly IDownloadService _downloadService;
     private readonly IFileStorageService _fileStorageService;
     private readonly ILoggerService _loggerService;
-    private readonly INotificationsService _notificationsService;
+    private readonly Services.INotificationsService _notificationsService;
     private readonly ISettingsProviderService _settingsProviderService;
 
     public UpdateSoftwareTaskStrategy(ISoftwareService softwareService, ISystemService systemService,
         IDownloadService downloadService, IFileStorageService fileStorageService, ILoggerService loggerService,
-        INotificationsService notificationsService, ISettingsProviderService settingsProviderService)
+        Services.INotificationsService notificationsService, ISettingsProviderService settingsProviderService)
     {
         _softwareService = softwareService;
         _systemService = systemService;

@@ -1,0 +1,6 @@
+namespace Daldavex.Player.Application.Commands.Player;
+
+/// <summary>
+/// Sends one heartbeat to the server.
+/// </summary>
+public class BeatCommand : IRequest;

@@ -1,0 +1,5 @@
+namespace Daldavex.Player.Application.Services.Infrastructure.Tasks;
+
+public interface IQueueCheckerTimerTask : IBaseTimerTask
+{
+}
