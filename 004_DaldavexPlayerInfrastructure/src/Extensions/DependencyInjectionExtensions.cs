@@ -118,7 +118,7 @@ namespace Daldavex.Player.Infrastructure.Extensions
             container.AddTransient<INetworkStateTimerTask, NetworkStateTimerTask>();
             container.AddTransient<IQueueCheckerTimerTask, QueueCheckerTimerTask>();
             container.AddTransient<IAutoRegistrationTimerTask, AutoRegistrationTimerTask>();
-            container.AddTransient<IBeatTimerTask, BeatTimerTask>();
+            container.AddSingleton<IBeatTimerTask, BeatTimerTask>();
             container.AddTransient<INotificationsTimerTask, NotificationsTimerTask>();
             container.AddTransient<IPushNotificationsServiceTimerTask, PushNotificationsServiceTimerTask>();
             container.AddTransient<ITaskSchedulerService, TasksSchedulerService>();
@@ -131,6 +131,7 @@ namespace Daldavex.Player.Infrastructure.Extensions
             container.AddTransient<IQRGeneratorService, QrGeneratorService>();
 
             container.AddTransient<ICameraSnapshotClient, CameraSnapshotClient>();
+            container.AddTransient<IProofOfDisplayService, ProofOfDisplayService>();
             
             container.AddTransient<IFileStorageService, FileStorageService>();
             container.AddTransient<IDownloadsWorkerService, DownloadsWorkerService>();
@@ -152,7 +153,7 @@ namespace Daldavex.Player.Infrastructure.Extensions
             container.AddTransient<IFontsService, FontsService>();
             container.AddTransient<IMultimediaService, MultimediaService>();
             container.AddTransient<IWebAppsApiService, WebAppsApiService>();
-            container.AddTransient<INotificationsService, NotificationsService>();
+            container.AddTransient<Application.Services.Infrastructure.Api.INotificationsService, Services.Api.NotificationsService>();
             container.AddTransient<IPlaylistsService, PlaylistsService>();
             container.AddTransient<IRestrictionsService, RestrictionsService>();
             container.AddTransient<IServerSettingsService, ServerSettingsService>();

@@ -5,7 +5,7 @@ namespace Daldavex.Player.Infrastructure.Mapping;
 /// considering the missmatching of the DTOs namespaces.
 /// </summary>
 [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.1.0")]
-internal class PlaylistStructureMapper : global::Daldavex.Player.Application.Interfaces.Services.IPlaylistStructureMapper
+internal class PlaylistStructureMapper : IPlaylistStructureMapper
 {
     /// <summary>
     /// Builds a new application playlist from the domain aggregate. The source is only read, never

@@ -1,5 +1,6 @@
 using System.Linq;
 using Daldavex.Player.Domain.SeedWork;
+using Daldavex.Player.Infrastructure.AggregateDataContext;
 using LiteDB;
 
 namespace Daldavex.Player.Infrastructure.SeedWork;
@@ -8,6 +9,13 @@ public abstract class BaseRepository<TKey, TEntity>(ILiteDatabase db, IUnitOfWor
     : BaseReadOnlyRepository<TKey, TEntity>(db), IRepository<TKey, TEntity>
     where TEntity : class, IAggregateRoot
 {
+    /// <summary>
+    /// The repositories share the context's database and commit through the context.
+    /// </summary>
+    protected BaseRepository(AggregateContext context) : this(context.Db, context)
+    {
+    }
+
     public IUnitOfWork UnitOfWork { get; } = unitOfWork;
 
     public virtual TEntity Create(TEntity entity)

@@ -97,4 +97,78 @@ namespace Daldavex.Player.Infrastructure.Services
             ref DeviceMode deviceMode
         );
     }
+
+    /// <summary>
+    /// DISP_CHANGE_* result of ChangeDisplaySettingsEx.
+    /// </summary>
+    internal enum DisplayChange
+    {
+        Successful = 0
+    }
+
+    /// <summary>
+    /// DISPLAY_DEVICE_* state flags.
+    /// </summary>
+    [Flags]
+    internal enum DisplayDeviceState
+    {
+        PrimaryDevice = 0x4
+    }
+
+    /// <summary>
+    /// DISPLAY_DEVICEA; cb must hold the size of the structure before the call.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+    internal struct DisplayDevice
+    {
+        public int cb;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)] public string DeviceName;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)] public string DeviceString;
+        public DisplayDeviceState StateFlags;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)] public string DeviceID;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)] public string DeviceKey;
+    }
+
+    /// <summary>
+    /// DEVMODEA with the display fields of its unions; dmSize is set to the structure's size.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+    internal struct DeviceMode
+    {
+        public DeviceMode()
+        {
+            dmSize = (short)Marshal.SizeOf<DeviceMode>();
+        }
+
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)] public string dmDeviceName;
+        public short dmSpecVersion;
+        public short dmDriverVersion;
+        public short dmSize;
+        public short dmDriverExtra;
+        public int dmFields;
+        public int dmPositionX;
+        public int dmPositionY;
+        public int dmDisplayOrientation;
+        public int dmDisplayFixedOutput;
+        public short dmColor;
+        public short dmDuplex;
+        public short dmYResolution;
+        public short dmTTOption;
+        public short dmCollate;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)] public string dmFormName;
+        public short dmLogPixels;
+        public int dmBitsPerPel;
+        public int dmPelsWidth;
+        public int dmPelsHeight;
+        public int dmDisplayFlags;
+        public int dmDisplayFrequency;
+        public int dmICMMethod;
+        public int dmICMIntent;
+        public int dmMediaType;
+        public int dmDitherType;
+        public int dmReserved1;
+        public int dmReserved2;
+        public int dmPanningWidth;
+        public int dmPanningHeight;
+    }
 }

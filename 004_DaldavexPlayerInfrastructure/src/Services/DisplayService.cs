@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 
 using Daldavex.Player.Application.DTOs.Settings;
 using Daldavex.Player.Application.Events.System;

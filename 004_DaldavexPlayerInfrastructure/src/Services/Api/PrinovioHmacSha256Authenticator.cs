@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Globalization;
 using System.Text;
 using System.Web;
-using Daldavex.Player.Application.Providers;
 using Daldavex.Player.Infrastructure.Tools;
 using RestSharp;
 using RestSharp.Authenticators;
