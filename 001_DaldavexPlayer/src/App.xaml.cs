@@ -20,9 +20,19 @@ public partial class App : System.Windows.Application
         // Zero timeout: a second instance fails immediately and shuts down instead of waiting.
         if (!Singleton.WaitOne(TimeSpan.Zero, true))
         {
+            OtherInstanceRunning = true;
             Current.Shutdown();
         }
+
+        // Loads App.xaml and its Exit handler; Startup.Main stands in for the generated Main that
+        // would call it.
+        InitializeComponent();
     }
+
+    /// <summary>
+    /// Set when another player holds the mutex; Startup.Main then ends before building any window.
+    /// </summary>
+    internal bool OtherInstanceRunning { get; }
 
     protected override void OnStartup(StartupEventArgs e)
     {

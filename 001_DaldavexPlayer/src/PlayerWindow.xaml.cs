@@ -1,4 +1,3 @@
-using Hardcodet.Wpf.TaskbarNotification;
 using System.Windows;
 using System.Windows.Threading;
 

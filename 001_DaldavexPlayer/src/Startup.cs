@@ -1,7 +1,9 @@
 using Daldavex.Player.Application.Services;
 using Daldavex.Player.Extensions;
+using Daldavex.Player.Views;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Web.WebView2.Core;
 
 namespace Daldavex.Player;
 
@@ -29,8 +31,33 @@ public class Startup
         // App is resolved before PlayerWindow so WPF makes that window MainWindow.
         var application = host.Services.GetService<App>()!;
 
+        if (application.OtherInstanceRunning)
+        {
+            return;
+        }
+
+        // Without the WebView2 runtime the player cannot show its content; this window offers the
+        // download instead.
+        if (!IsWebViewRuntimeInstalled())
+        {
+            application.Run(host.Services.GetService<WebViewNotFoundWindow>()!);
+            return;
+        }
+
         var window = host.Services.GetService<PlayerWindow>()!;
 
         application.Run();
+    }
+
+    private static bool IsWebViewRuntimeInstalled()
+    {
+        try
+        {
+            return CoreWebView2Environment.GetAvailableBrowserVersionString() != null;
+        }
+        catch (WebView2RuntimeNotFoundException)
+        {
+            return false;
+        }
     }
 }

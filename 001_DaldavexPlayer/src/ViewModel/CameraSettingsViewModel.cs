@@ -245,6 +245,8 @@ namespace Daldavex.Player.ViewModel
 
         public bool HasUrl => !string.IsNullOrEmpty(CameraUrl);
 
+        public bool IsEditing => _editingCameraId.HasValue;
+
         private int _cameraDelaySeconds;
 
         public int CameraDelaySeconds

@@ -23,8 +23,7 @@ namespace Daldavex.Player.ViewModel
             // faults.
             ShowSettingsCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.Settings, origin); return navigationService.ShowSettingsWindowAsync(); });
             SwitchFullScreenCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.Fullscreen, origin); return navigationService.SwitchFullScreenAsync(); });
-            // The about window always opens on the Info tab from this command.
-            ShowAboutInfoCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.About, origin); return navigationService.ShowAboutWindowAsync(Domain.Entities.SettingsAboutTab.Info); });
+            ShowAboutInfoCommand = new AsyncRelayCommand<Application.DTOs.Logging.UserActionOrigin>(origin => { userActionLogger.LogCommand(Application.DTOs.Logging.UserActionCommand.About, origin); return navigationService.ShowAboutWindowAsync(); });
         }
 
         public ICommand ShowSettingsCommand { get; }

@@ -9,12 +9,9 @@ using Daldavex.Player.Application.Commands.Stats;
 using Daldavex.Player.Application.DTOs.Content;
 using Daldavex.Player.Application.DTOs.Licensing;
 using Daldavex.Player.Application.DTOs.Logging;
-using Daldavex.Player.Application.DTOs.Messages;
 using Daldavex.Player.Application.DTOs.Notifications;
 using Daldavex.Player.Application.DTOs.Playlists;
-using Daldavex.Player.Application.DTOs.Songs;
 using Daldavex.Player.Application.DTOs.Stats;
-using Daldavex.Player.Application.DTOs.Widgets;
 using Daldavex.Player.Application.DTOs.WebApps;
 using Daldavex.Player.Application.DTOs.WebMessages;
 using Daldavex.Player.Application.Extensions;
@@ -272,7 +269,7 @@ public class PlayerControlViewModel : BaseViewModel
     private Task OnShowAboutInfo(UserActionOrigin origin)
     {
         _userActionLogger.LogCommand(UserActionCommand.About, origin);
-        return _navigationService.ShowAboutWindowAsync(AboutPageEnum.License);
+        return _navigationService.ShowAboutWindowAsync();
     }
 
     private Task OnShowSettings(UserActionOrigin origin)

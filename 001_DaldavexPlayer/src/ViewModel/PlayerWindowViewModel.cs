@@ -8,6 +8,7 @@ using Daldavex.Player.Application.DTOs.Logging;
 using Daldavex.Player.Application.DTOs.Settings;
 using Daldavex.Player.Application.Queries.Settings;
 using Daldavex.Player.Application.Services;
+using Daldavex.Player.Application.Services.Infrastructure;
 using Daldavex.Player.Application.Services.Presentation;
 using Daldavex.Player.Helpers;
 using Daldavex.Player.Services;
@@ -248,7 +249,7 @@ public class PlayerWindowViewModel : BaseViewModel, INavigable<EventArgs>
     private Task OnShowAboutInfo(UserActionOrigin origin)
     {
         _userActionLogger.LogCommand(UserActionCommand.About, origin);
-        return _navigationService.ShowAboutWindowAsync(AboutPageEnum.License);
+        return _navigationService.ShowAboutWindowAsync();
     }
 
     private void OnSwitchFullScreen(UserActionOrigin origin)

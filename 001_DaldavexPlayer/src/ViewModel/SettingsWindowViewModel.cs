@@ -708,6 +708,20 @@ public partial class SettingsWindowViewModel : BaseViewModel, INavigable<EventAr
         return Task.CompletedTask;
     }
 
+    /// <summary>
+    /// Puts the resolution override back to the values loaded when the window opened. The setters
+    /// preview it, the switch last so that one preview carries all four values.
+    /// </summary>
+    private Task OnRestore()
+    {
+        ResolutionWidthValue = _initialOverwriteResolutionSettings!.Width;
+        ResolutionHeightValue = _initialOverwriteResolutionSettings.Height;
+        PivotXValue = _initialOverwriteResolutionSettings.PivotX;
+        PivotYValue = _initialOverwriteResolutionSettings.PivotY;
+        OverwriteResolution = _initialOverwriteResolutionSettings.OverwriteResolution;
+        return Task.CompletedTask;
+    }
+
     private async Task OnAbout()
     {
         await _navigationService.ShowAboutWindowAsync();
@@ -738,7 +752,7 @@ public partial class SettingsWindowViewModel : BaseViewModel, INavigable<EventAr
 
     private Task OnAddCamera()
     {
-        return _navigationService.ShowCameraSettingsWindowAsync();
+        return _navigationService.ShowCameraSettingsWindowAsync(null);
     }
 
     private Task OnEditCamera(CameraSettings? camera)

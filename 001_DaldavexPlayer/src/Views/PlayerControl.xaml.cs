@@ -55,7 +55,7 @@ public partial class PlayerControl : UserControl
 
         if (_nativeWebViewWindows.Count > 0)
         {
-            var ownerWindow = GetWindow(this);
+            var ownerWindow = Window.GetWindow(this);
             if (ownerWindow != null)
             {
                 ownerWindow.LocationChanged -= RepositionNativeWebViews;
@@ -252,7 +252,7 @@ public partial class PlayerControl : UserControl
         var message = JsonConvert.DeserializeObject<ShowNativeWebViewMessage>(JsonConvert.SerializeObject(messageData));
         if (message == null) return;
 
-        var ownerWindow = GetWindow(this);
+        var ownerWindow = Window.GetWindow(this);
         if (_nativeWebViewWindows.Count == 0)
         {
             ownerWindow.LocationChanged += RepositionNativeWebViews;
@@ -302,7 +302,7 @@ public partial class PlayerControl : UserControl
     {
         if (_nativeWebViewWindows.Count == 0) return;
 
-        var ownerWindow = GetWindow(this);
+        var ownerWindow = Window.GetWindow(this);
         if (ownerWindow != null)
         {
             ownerWindow.LocationChanged -= RepositionNativeWebViews;

@@ -1,0 +1,14 @@
+using System.Windows;
+
+namespace Daldavex.Player.Views;
+
+/// <summary>
+/// Interaction logic for WebViewNotFoundWindow.xaml
+/// </summary>
+public partial class WebViewNotFoundWindow : Window
+{
+    public WebViewNotFoundWindow()
+    {
+        InitializeComponent();
+    }
+}
