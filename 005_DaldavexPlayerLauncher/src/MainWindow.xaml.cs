@@ -47,8 +47,9 @@ public partial class MainWindow : Window
         }
             
         // start process
-        var process = new Process { StartInfo = { FileName = exe, UseShellExecute = false } };
-        // UseShellExecute is false, so the exe path must be a real file, checked above.
+        var process = new Process { StartInfo = { FileName = exe, UseShellExecute = false, WorkingDirectory = installation.FullName } };
+        // UseShellExecute is false, so the exe path must be a real file, checked above. The player
+        // reads its log configuration from its working directory, so it starts in its own folder.
         process.Start();
         process.Dispose();
 
