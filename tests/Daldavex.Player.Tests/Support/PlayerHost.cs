@@ -27,6 +27,7 @@ public sealed class PlayerHost : IAsyncDisposable
     public const string DevicePassword = "device-password";
 
     private readonly Dictionary<Type, object> _doubles = [];
+    private static readonly object MapperLock = new();
 
     private PlayerHost(CmsStandIn cms, string folder)
     {
@@ -61,16 +62,27 @@ public sealed class PlayerHost : IAsyncDisposable
         settings[nameof(SettingsCollection.DeviceKey)] = registered ? DeviceKey : string.Empty;
         settings["DevicePass"] = registered ? DevicePassword : string.Empty;
 
-        var services = new ServiceCollection().AddApplicationServices().AddInfrastructureServices();
+        // AddInfrastructureServices configures the process-wide BsonMapper.Global, as the program
+        // does once; each host does it on a fresh mapper of its own.
+        IServiceCollection services;
+        BsonMapper mapper;
+        lock (MapperLock)
+        {
+            BsonMapper.Global = new BsonMapper();
+            services = new ServiceCollection().AddApplicationServices().AddInfrastructureServices();
+            mapper = BsonMapper.Global;
+        }
 
         services.AddSingleton(host.Registry);
         services.AddTransient<ISettingsRepository, InMemorySettingsRepository>();
         services.AddTransient<IStatusRepository, InMemoryStatusRepository>();
         services.AddTransient<ILicenseRepository, InMemoryLicenseRepository>();
-        services.AddSingleton<ILiteDatabase>(_ => new LiteDatabase($"Filename={Path.Combine(folder, "player.db")};Connection=shared"));
+        services.AddSingleton<ILiteDatabase>(_ => new LiteDatabase($"Filename={Path.Combine(folder, "player.db")};Connection=shared", mapper));
         // The stats client is fixed to https on port 443; here it goes to the stand-in, signed the same way.
         services.AddKeyedSingleton<IApiRestClient>("StatsRestClient", (_, _) => new ApiRestClient(
             new RestClientOptions(host.Cms.BaseUrl) { Authenticator = new PrinovioHmacSha256Authenticator(DeviceKey, DevicePassword) }));
+        // Quartz keeps the container's logger factory in a static; one no container disposes outlives every host.
+        services.AddSingleton<Microsoft.Extensions.Logging.ILoggerFactory>(Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
 
         host.Fake<ISystemService>(services);
         host.Fake<IDisplayService>(services);
