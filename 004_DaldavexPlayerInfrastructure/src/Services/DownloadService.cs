@@ -87,6 +87,9 @@ namespace Daldavex.Player.Infrastructure.Services
                     onProgressChanged(roundedProgressPercentage);
                 }
 
+                // Closed before the hash check reads it back: it was opened with FileShare.None.
+                await fileStream.DisposeAsync();
+
                 // The expected hash is held in the Md5 field whatever the algorithm; when it is
                 // empty, no check is made.
                 if (!string.IsNullOrEmpty(downloadTask.Md5))

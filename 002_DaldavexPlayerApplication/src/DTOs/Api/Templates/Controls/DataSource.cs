@@ -18,5 +18,5 @@ public class DataSource
     public string DataSourceId { get; set; }
     public string Method { get; set; }
     public string Body { get; set; }
-    public List<Header> Headers { get; set; }
+    public List<Header>? Headers { get; set; }
 }

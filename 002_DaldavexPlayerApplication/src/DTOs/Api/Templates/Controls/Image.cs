@@ -13,6 +13,6 @@ public class Image : BaseControl
     public string Url { get; set; } = string.Empty;
     public string Stretch { get; set; } = string.Empty;
     public string Action { get; set; } = string.Empty;
-    public Interaction Interaction { get; set; }
+    public Interaction? Interaction { get; set; }
     public string BoundUrl { get; set; } = string.Empty;
 }

@@ -8,5 +8,5 @@ namespace Daldavex.Player.Application.DTOs.Api.Templates.Controls;
 public class Label : BaseText
 {
     public string BoundValue { get; set; }
-    public Interaction Interaction { get; set; }
+    public Interaction? Interaction { get; set; }
 }

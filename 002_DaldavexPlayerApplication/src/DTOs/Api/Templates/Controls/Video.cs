@@ -14,5 +14,5 @@ public class Video : BaseControl
     public bool Loop { get; set; }
     public string Action { get; set; } = string.Empty;
     public string Background { get; set; } = string.Empty;
-    public Interaction Interaction { get; set; }
+    public Interaction? Interaction { get; set; }
 }
