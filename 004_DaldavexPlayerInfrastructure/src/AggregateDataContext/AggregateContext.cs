@@ -95,6 +95,11 @@ namespace Daldavex.Player.Infrastructure.AggregateDataContext
             BsonMapper.Global.Entity<Domain.AggregateModels.AudioPlaylists.AudioPlaylist>()
                 .Id(playlist => playlist.PlaylistId, true);
 
+            // Params has no setter, so a scheduled task read back is built with its stored parameters.
+            BsonMapper.Global.Entity<Domain.AggregateModels.ScheduledTasks.ScheduledTask>()
+                .Ctor(document => new Domain.AggregateModels.ScheduledTasks.ScheduledTask(null!, default,
+                    BsonMapper.Global.Deserialize<Dictionary<string, string>>(document["Params"])));
+
             RegisterTypes();
         }
 

@@ -1,5 +1,6 @@
 using Daldavex.Player.Domain.AggregateModels.Settings;
 using Daldavex.Player.Application.Services;
+using FluentValidation;
 using Mediator;
 using CameraSettings = Daldavex.Player.Domain.AggregateModels.Settings.CameraSettings;
 
@@ -10,6 +11,7 @@ internal class UpdateSettingsCommandHandler(ISettingsRepository settingsReposito
 {
     public async ValueTask<Unit> Handle(UpdateSettingsCommand request, CancellationToken cancellationToken)
     {
+        await new UpdateSettingsCommandValidator().ValidateAndThrowAsync(request, cancellationToken);
         var settings = settingsRepository.Load();
 
         settings.SetAutoLaunch(request.AutoLaunch);

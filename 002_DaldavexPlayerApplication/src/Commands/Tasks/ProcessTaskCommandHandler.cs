@@ -54,6 +54,7 @@ public class ProcessTaskCommandHandler(IServiceProvider serviceProvider,
             executing.ChangeState(TaskStates.Unsupported);
             await ReportStatusAsync(request.TaskId, executing.State);            
         
+            tasksRepository.Update(executing);
             tasksRepository.UnitOfWork.SaveChanges();
             return Unit.Value;
         }
@@ -87,6 +88,7 @@ public class ProcessTaskCommandHandler(IServiceProvider serviceProvider,
         finally
         {
            // Saves the final state whether the strategy succeeded or failed.
+           tasksRepository.Update(executing);
            tasksRepository.UnitOfWork.SaveChanges(); 
         }
         

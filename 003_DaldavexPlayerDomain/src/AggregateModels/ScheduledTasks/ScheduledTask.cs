@@ -11,8 +11,8 @@ public class ScheduledTask : Entity, IAggregateRoot
     private readonly Dictionary<string, string> _params;
 
     /// <summary>
-    /// Parameterless constructor used when the object is materialized from storage; _params stays
-    /// unset there.
+    /// Parameterless constructor; _params stays unset here, so storage builds a task it reads back
+    /// with the constructor below.
     /// </summary>
     protected ScheduledTask ()
     {
