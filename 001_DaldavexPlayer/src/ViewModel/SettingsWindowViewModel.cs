@@ -812,7 +812,17 @@ public partial class SettingsWindowViewModel : BaseViewModel, INavigable<EventAr
             _resolutionWidthValue,
             _resolutionHeightValue,
             false));
-        await Mediator.Send(new UpdateSettingsCommand(BuildUpdateSettingsRequest()));
+        try
+        {
+            await Mediator.Send(new UpdateSettingsCommand(BuildUpdateSettingsRequest()));
+        }
+        catch (FluentValidation.ValidationException validationException)
+        {
+            // Nothing is stored; the window stays open with the values as they were typed.
+            _messageBox.Show(validationException.Message, Resources_Forms.InvalidSettingsTitle, MessageBoxButton.OK,
+                MessageBoxImage.Warning, MessageBoxResult.OK);
+            return;
+        }
 
         if (!RestartApp)
         {
