@@ -81,12 +81,12 @@ namespace Daldavex.Player.Application.Services
 
         public void RaisePlaybackStateChangedEvent(object sender, bool state)
         {
-            PlaybackStateChanged.Invoke(sender, state);
+            PlaybackStateChanged?.Invoke(sender, state);
         }
 
         public void RaiseIdleTimeChangedEvent(object sender, int idleTime)
         {
-            IdleTimeChanged.Invoke(sender, idleTime);
+            IdleTimeChanged?.Invoke(sender, idleTime);
         }
 
         public void RaiseEmptyPlaylistChangedEvent(object sender)
