@@ -11,6 +11,7 @@ using Daldavex.Player.Infrastructure.Services.Api;
 using LiteDB;
 using Mediator;
 using Microsoft.Extensions.DependencyInjection;
+using Quartz;
 using RestSharp;
 
 namespace Daldavex.Player.Tests.Support;
@@ -27,6 +28,7 @@ public sealed class PlayerHost : IAsyncDisposable
     public const string DevicePassword = "device-password";
 
     private readonly Dictionary<Type, object> _doubles = [];
+    private readonly string _schedulerName = $"player-{Guid.NewGuid():N}";
     private static readonly object MapperLock = new();
 
     private PlayerHost(CmsStandIn cms, string folder)
@@ -83,6 +85,8 @@ public sealed class PlayerHost : IAsyncDisposable
             new RestClientOptions(host.Cms.BaseUrl) { Authenticator = new PrinovioHmacSha256Authenticator(DeviceKey, DevicePassword) }));
         // Quartz keeps the container's logger factory in a static; one no container disposes outlives every host.
         services.AddSingleton<Microsoft.Extensions.Logging.ILoggerFactory>(Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+        // Quartz also keeps its schedulers by name process-wide: each host has one of its own, shut down with it.
+        services.AddQuartz(quartz => quartz.SchedulerName = host._schedulerName);
 
         host.Fake<ISystemService>(services);
         host.Fake<IDisplayService>(services);
@@ -119,8 +123,21 @@ public sealed class PlayerHost : IAsyncDisposable
 
     public async ValueTask DisposeAsync()
     {
+        if (await Services.GetRequiredService<ISchedulerFactory>().GetScheduler(_schedulerName) is { } scheduler) await scheduler.Shutdown();
         await Services.DisposeAsync();
         await Cms.DisposeAsync();
-        Directory.Delete(Folder, true);
+        // Fire-and-forget work of the player (download notices) may still be closing its files.
+        for (var attempt = 1; ; attempt++)
+        {
+            try
+            {
+                Directory.Delete(Folder, true);
+                return;
+            }
+            catch (IOException) when (attempt < 20)
+            {
+                await Task.Delay(100);
+            }
+        }
     }
 }

@@ -28,7 +28,7 @@ public class NotifyDownloadResultCommandHandler : IRequestHandler<NotifyDownload
 
   /// <summary>
   /// Marks a media download as Downloaded or Failed. After a successful download of a font type, it
-  /// also installs the font from the media directory.
+  /// also installs the font from the media directory; the file of a failed download is removed.
   /// </summary>
   public ValueTask<Unit> Handle(NotifyDownloadResultCommand request, CancellationToken cancellationToken)
   {
@@ -44,6 +44,13 @@ public class NotifyDownloadResultCommandHandler : IRequestHandler<NotifyDownload
     multimedia.SetDownloadState(request.Success ? DownloadStates.Downloaded : DownloadStates.Failed);
 
     _multimediaRepository.Update(multimedia);
+
+    // A rejected file (for example a checksum that does not match) is removed, so no later check
+    // by length takes it for a complete download.
+    if (!request.Success)
+    {
+      _fileStorageService.DeleteFile(System.IO.Path.Combine(_fileStorageService.GetMediaDirectory(), multimedia.FullName));
+    }
 
     // Install font
     if (!request.Success || !multimedia.MediaType.Contains("font"))
