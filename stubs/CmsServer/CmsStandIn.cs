@@ -15,11 +15,10 @@ using Microsoft.AspNetCore.Http;
 
 namespace CmsServer;
 
-/// <summary>A request the stand-in received. Path has no query; PathAndQuery has it.</summary>
-public sealed record CmsRequest(string Method, string Path, string PathAndQuery, string? Authorization,
-    string Body, byte[] Bytes);
+/// <summary>A request the stand-in received. Path has no query.</summary>
+public sealed record CmsRequest(string Method, string Path, string? Authorization, string Body, byte[] Bytes);
 
-public sealed class CmsStandIn : IAsyncDisposable, IDisposable
+public sealed class CmsStandIn : IAsyncDisposable
 {
     private sealed record Answer(int Status, byte[] Body, string ContentType);
 
@@ -98,8 +97,8 @@ public sealed class CmsStandIn : IAsyncDisposable, IDisposable
         var path = request.Path.Value ?? "/";
         lock (_requests)
         {
-            _requests.Add(new CmsRequest(request.Method, path, path + request.QueryString.Value,
-                request.Headers.Authorization.FirstOrDefault(), Encoding.UTF8.GetString(bytes), bytes));
+            _requests.Add(new CmsRequest(request.Method, path, request.Headers.Authorization.FirstOrDefault(),
+                Encoding.UTF8.GetString(bytes), bytes));
         }
 
         var answer = Find(request.Method, path);
@@ -148,6 +147,4 @@ public sealed class CmsStandIn : IAsyncDisposable, IDisposable
         await _app.StopAsync();
         await _app.DisposeAsync();
     }
-
-    public void Dispose() => DisposeAsync().AsTask().GetAwaiter().GetResult();
 }

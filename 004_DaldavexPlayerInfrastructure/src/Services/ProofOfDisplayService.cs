@@ -31,7 +31,7 @@ public class ProofOfDisplayService : IProofOfDisplayService
     {
         try
         {
-            var imageData = await _cameraSnapshotClient.DownloadAsync(camera.Url ?? string.Empty, camera.TimeoutSeconds);
+            var imageData = await GetFrameAsync(camera);
 
             using var imageStream = new MemoryStream(imageData);
             using var image = Image.FromStream(imageStream);
@@ -63,7 +63,7 @@ public class ProofOfDisplayService : IProofOfDisplayService
     {
         try
         {
-            var imageData = await _cameraSnapshotClient.DownloadAsync(camera.Url ?? string.Empty, camera.TimeoutSeconds);
+            var imageData = await GetFrameAsync(camera);
 
             using var imageStream = new MemoryStream(imageData);
             using var image = Image.FromStream(imageStream);
@@ -78,6 +78,15 @@ public class ProofOfDisplayService : IProofOfDisplayService
             return new CameraSnapshotResult(false, []);
         }
     }
+
+    /// <summary>
+    /// A network_stream camera sends an MJPEG stream, which never ends, so its first frame is used;
+    /// any other source type is an HTTP snapshot.
+    /// </summary>
+    private Task<byte[]> GetFrameAsync(CameraSettings camera) =>
+        camera.SourceType == "network_stream"
+            ? _cameraSnapshotClient.ReadStreamFrameAsync(camera.Url ?? string.Empty, camera.TimeoutSeconds)
+            : _cameraSnapshotClient.DownloadAsync(camera.Url ?? string.Empty, camera.TimeoutSeconds);
 
     /// <summary>
     /// The crop is kept in source pixels; a frame of another size gets it scaled, e.g. a crop of

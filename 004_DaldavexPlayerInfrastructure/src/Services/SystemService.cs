@@ -153,8 +153,8 @@ public class SystemService : ISystemService
     }
 
     /// <summary>
-    /// The launcher exits when it finds the player running, so it is started after a short delay
-    /// that lets this process end first. Without a launcher the player itself is started.
+    /// The launcher exits when it finds the player running, so it is started once this process
+    /// has ended. Without a launcher the player itself is started.
     /// </summary>
     public void RestartApplication()
     {
@@ -167,7 +167,7 @@ public class SystemService : ISystemService
 
         _loggerService.Info($"---- Restarting application through {startPath} ----");
         StartHidden(Environment.ExpandEnvironmentVariables(@"%SystemRoot%\System32\WindowsPowerShell\v1.0\powershell.exe"),
-            "-NoProfile -WindowStyle Hidden -Command \"Start-Sleep -Seconds 5; " +
+            $"-NoProfile -WindowStyle Hidden -Command \"Wait-Process -Id {Environment.ProcessId} -ErrorAction SilentlyContinue; " +
             $"Start-Process -FilePath '{startPath.Replace("'", "''")}' -WorkingDirectory '{startDirectory.Replace("'", "''")}'\"",
             startDirectory);
 
@@ -177,7 +177,7 @@ public class SystemService : ISystemService
     public void ShutdownApplication()
     {
         // Callers run on background threads too; shutdown must happen on the UI thread.
-        System.Windows.Application.Current?.Dispatcher.BeginInvoke(() => System.Windows.Application.Current.Shutdown());
+        System.Windows.Application.Current.Dispatcher.BeginInvoke(() => System.Windows.Application.Current.Shutdown());
     }
 
     public void OpenFolder(string path)
@@ -263,11 +263,6 @@ public class SystemService : ISystemService
 
     public void OpenUrl(string url)
     {
-        if (string.IsNullOrWhiteSpace(url))
-        {
-            return;
-        }
-
         try
         {
             Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
@@ -280,11 +275,6 @@ public class SystemService : ISystemService
 
     public void LaunchApp(string applicationPath)
     {
-        if (string.IsNullOrWhiteSpace(applicationPath))
-        {
-            return;
-        }
-
         try
         {
             var startInfo = new ProcessStartInfo(applicationPath) { UseShellExecute = true };

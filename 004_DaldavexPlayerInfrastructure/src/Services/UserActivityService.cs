@@ -41,14 +41,7 @@ public class UserActivityService : IUserActivityService
     {
         // Low-level hooks are called through the message loop of the thread that installs them,
         // so they go on the UI thread.
-        var dispatcher = System.Windows.Application.Current?.Dispatcher;
-        if (dispatcher == null)
-        {
-            _loggerService.Warn("User activity is not tracked: no UI dispatcher.");
-            return;
-        }
-
-        dispatcher.Invoke(InstallHooks);
+        System.Windows.Application.Current.Dispatcher.Invoke(InstallHooks);
     }
 
     private void InstallHooks()

@@ -23,5 +23,6 @@ public static class ThirdPartyLicenses
         new("RestSharp", "Apache-2.0", "https://github.com/restsharp/RestSharp"),
         new("Riok.Mapperly", "Apache-2.0", "https://github.com/riok/mapperly"),
         new("System.CommandLine", "MIT", "https://github.com/dotnet/command-line-api"),
+        new("TaskScheduler", "MIT", "https://github.com/dahall/TaskScheduler"),
     ];
 }

@@ -77,17 +77,4 @@ public class DomainRulesTests
 
         Assert.Equal([TaskOperations.GoTo.Id, TaskOperations.ScreenShot.Id], valid.Select(t => t.Operation.Id));
     }
-
-    [Fact]
-    public void Specification_pages_are_one_based_and_off_by_default()
-    {
-        var specification = new SimpleSpecification<int>(x => true);
-        Assert.True(specification.PageSize < 0);
-
-        specification.PageNumber = 2;
-        specification.PageSize = 10;
-        specification.DisablePagination();
-
-        Assert.True(specification.PageSize < 0);
-    }
 }

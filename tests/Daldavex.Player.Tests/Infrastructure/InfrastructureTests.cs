@@ -59,12 +59,25 @@ public class InfrastructureTests
         Assert.Equal([2, 3, 4, 1, 5], repository.List(specification).Select(stat => stat.ItemId));
     }
 
+    [Fact]
+    public async Task A_network_stream_camera_gives_the_first_complete_frame_of_its_stream()
+    {
+        await using var host = await PlayerHost.StartAsync();
+        byte[] first = [0xFF, 0xD8, 0x01, 0xFF, 0x00, 0xFF, 0xD9], second = [0xFF, 0xD8, 0x02, 0xFF, 0xD9];
+        var part = Encoding.ASCII.GetBytes("--frame\r\nContent-Type: image/jpeg\r\n\r\n");
+        host.Cms.AddFile("/camera/stream", [.. part, .. first, .. part, .. second]);
+
+        var frame = await host.Get<ICameraSnapshotClient>().ReadStreamFrameAsync(host.Cms.BaseUrl + "/camera/stream", 5);
+
+        Assert.Equal(first, frame);
+    }
+
     [Theory]
     [InlineData(FileHashAlgorithm.MD5, true)]
     [InlineData(FileHashAlgorithm.MD5, false)]
     [InlineData(FileHashAlgorithm.SHA256, true)]
     [InlineData(FileHashAlgorithm.SHA256, false)]
-    public async Task A_download_is_kept_only_when_its_hash_matches(FileHashAlgorithm algorithm, bool matches)
+    public async Task A_download_completes_or_fails_by_its_hash(FileHashAlgorithm algorithm, bool matches)
     {
         await using var host = await PlayerHost.StartAsync();
         var served = Encoding.UTF8.GetBytes("media bytes");

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using Daldavex.Player.Application.Services.Infrastructure;
@@ -84,8 +85,7 @@ internal class NetworkStateTimerTask : BaseTimerTask, INetworkStateTimerTask
         var gateway = properties.GatewayAddresses
             .FirstOrDefault(g => g.Address.AddressFamily == AddressFamily.InterNetwork)?.Address.ToString();
 
-        // Signal strength and SSID come only from the Windows WLAN API (or netsh), which
-        // System.Net.NetworkInformation does not reach, so they are sent empty.
+        var (ssid, signal) = GetWirelessDetails(networkInterface);
         _networkService.UpdateNetworkInformation(
             networkInterface.Name,
             string.Join(":", networkInterface.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2"))),
@@ -93,6 +93,57 @@ internal class NetworkStateTimerTask : BaseTimerTask, INetworkStateTimerTask
             address.IPv4Mask?.ToString() ?? string.Empty,
             dns.ElementAtOrDefault(0) ?? string.Empty,
             dns.ElementAtOrDefault(1) ?? string.Empty,
-            gateway ?? string.Empty);
+            gateway ?? string.Empty,
+            signal,
+            ssid);
+    }
+
+    /// <summary>
+    /// SSID and signal (percent) of a wireless interface, read from netsh; empty for a wired
+    /// interface or when netsh fails.
+    /// </summary>
+    private (string Ssid, string Signal) GetWirelessDetails(NetworkInterface networkInterface)
+    {
+        string ssid = string.Empty, signal = string.Empty;
+        if (networkInterface.NetworkInterfaceType != NetworkInterfaceType.Wireless80211)
+            return (ssid, signal);
+
+        try
+        {
+            using var process = Process.Start(new ProcessStartInfo
+            {
+                FileName = Environment.ExpandEnvironmentVariables(@"%SystemRoot%\System32\netsh.exe"),
+                Arguments = "wlan show interfaces",
+                UseShellExecute = false,
+                CreateNoWindow = true,
+                WindowStyle = ProcessWindowStyle.Hidden,
+                RedirectStandardOutput = true
+            });
+            var output = process!.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+
+            // One block of "Key : Value" lines per interface, each block starting with its Name.
+            string? name = null;
+            foreach (var line in output.Split('\n'))
+            {
+                var parts = line.Split(':', 2);
+                if (parts.Length < 2)
+                    continue;
+
+                var (key, value) = (parts[0].Trim(), parts[1].Trim());
+                if (key == "Name")
+                    name = value;
+                else if (name == networkInterface.Name && key == "SSID")
+                    ssid = value;
+                else if (name == networkInterface.Name && key == "Signal")
+                    signal = value.TrimEnd('%');
+            }
+        }
+        catch (Exception ex)
+        {
+            _loggerService.Error("Reading wireless network details", ex);
+        }
+
+        return (ssid, signal);
     }
 }

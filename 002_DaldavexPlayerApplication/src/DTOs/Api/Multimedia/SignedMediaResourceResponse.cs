@@ -11,6 +11,5 @@ public class SignedMediaResourceResponse
     public string Extension { get; set; } = string.Empty;
     public string Md5 { get; set; } = string.Empty;
     public int Length { get; set; }
-    public string MediaType { get; set; } = string.Empty;
     public string FullName => $"{MultimediaId}{Extension}";
 }
