@@ -15,8 +15,8 @@ using Microsoft.AspNetCore.Http;
 
 namespace CmsServer;
 
-/// <summary>A request the stand-in received. Path has no query.</summary>
-public sealed record CmsRequest(string Method, string Path, string? Authorization, string Body, byte[] Bytes);
+/// <summary>A request the stand-in received. Path has no query; Query is the query string, with its '?'.</summary>
+public sealed record CmsRequest(string Method, string Path, string? Authorization, string Body, byte[] Bytes, string Query);
 
 public sealed class CmsStandIn : IAsyncDisposable
 {
@@ -98,7 +98,7 @@ public sealed class CmsStandIn : IAsyncDisposable
         lock (_requests)
         {
             _requests.Add(new CmsRequest(request.Method, path, request.Headers.Authorization.FirstOrDefault(),
-                Encoding.UTF8.GetString(bytes), bytes));
+                Encoding.UTF8.GetString(bytes), bytes, request.QueryString.Value ?? ""));
         }
 
         var answer = Find(request.Method, path);

@@ -16,7 +16,7 @@ namespace Daldavex.Player.ViewModel
     {
         private readonly IMediaPlayerService _mediaPlayerService;
         private readonly IDispatcherTimer _playbackTimer;
-        private int _currentItemIndex;
+        private int _currentItemIndex = -1;
         private AudioPlaylist _currentPlaylist;
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Daldavex.Player.ViewModel
             Stop();
 
             // Wraps to the start after the last item; with a fresh view model the index starts at
-            // 0, so the first item played is at index 1 when the list has more than one item.
+            // -1, so the first item played is the first of the list.
             _currentItemIndex = (_currentItemIndex + 1) % _currentPlaylist.Items.Count;
             AudioItem currentItem = _currentPlaylist.Items[_currentItemIndex];
 

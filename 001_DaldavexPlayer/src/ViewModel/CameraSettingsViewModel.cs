@@ -434,6 +434,7 @@ namespace Daldavex.Player.ViewModel
                 RaisePropertyChanged();
                 RaisePropertyChanged(nameof(MaxCropX));
                 RaisePropertyChanged(nameof(MaxCropWidth));
+                RaisePropertyChanged(nameof(HasCropChanges));
                 RaiseCropRectChanged();
             }
         }
@@ -449,6 +450,7 @@ namespace Daldavex.Player.ViewModel
                 RaisePropertyChanged();
                 RaisePropertyChanged(nameof(MaxCropY));
                 RaisePropertyChanged(nameof(MaxCropHeight));
+                RaisePropertyChanged(nameof(HasCropChanges));
                 RaiseCropRectChanged();
             }
         }

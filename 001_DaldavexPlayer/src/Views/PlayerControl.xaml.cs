@@ -29,7 +29,6 @@ public partial class PlayerControl : UserControl
     private const string AllowInsecureLocalhostBrowserArgument = "--allow-insecure-localhost ";
     private const string NoUserGestureRequiredBrowserArgument = "--autoplay-policy=no-user-gesture-required ";
     private const string AllowFileAccessFromFilesBrowserArgument = "--allow-file-access-from-files ";
-    private const string IgnoreCertificateErrorsBrowserArgument = "--ignore-certificate-errors ";
     private const string DisableWebSecurityBrowserArgument = "--disable-web-security ";
     private const string DisableDirectCompositionBrowserArgument = "--disable-direct-composition ";
     private const string RemoteDebuggingPortBrowserArgument = "--remote-debugging-port=9222 ";
@@ -62,7 +61,7 @@ public partial class PlayerControl : UserControl
                 ownerWindow.SizeChanged -= RepositionNativeWebViews;
             }
 
-            foreach (var nativeWebViewWindow in _nativeWebViewWindows.Keys) nativeWebViewWindow.Close();
+            foreach (var nativeWebViewWindow in _nativeWebViewWindows.Keys.ToList()) nativeWebViewWindow.Close();
             _nativeWebViewWindows.Clear();
         }
 
@@ -131,7 +130,6 @@ public partial class PlayerControl : UserControl
             sbArgs.Append(AllowInsecureLocalhostBrowserArgument); // If selected, ignores certificate errors for localhost. Requires WebView2 version 88 or later.
             sbArgs.Append(NoUserGestureRequiredBrowserArgument); // Enables autoplay of sound and video in Edge without user interaction.
             sbArgs.Append(AllowFileAccessFromFilesBrowserArgument); // Allow access to the local file system (file://) for local files.
-            sbArgs.Append(IgnoreCertificateErrorsBrowserArgument); // Trusts the generated root certificate automatically, https://learn.microsoft.com/en-us/microsoft-edge/webview2/concepts/webview-features-flags?source=recommendations#configuring-non-public-ssltls-certificate-authority
             if (!ViewModel.WebSecurity) sbArgs.Append(DisableWebSecurityBrowserArgument); // Disables web security such as the Same Origin Policy.
             if (!ViewModel.VideoOverlayCompositing) sbArgs.Append(DisableDirectCompositionBrowserArgument); // Disables DirectComposition usage in the renderer process. This may prevent video overlay composition, but can be used to work around accessibility bugs such as keyboard navigation problems.
             if (testModeEnabled) sbArgs.Append(RemoteDebuggingPortBrowserArgument); // Let you open 'http://localhost:9222' to inspect the current CoreWebView2 instances, https://learn.microsoft.com/en-us/microsoft-edge/webview2/how-to/remote-debugging
@@ -203,8 +201,10 @@ public partial class PlayerControl : UserControl
         // Add an event handler for when the child frame's content is loaded. ExecuteScriptAsync FrameIterations don't work without it.
         coreWebView2FrameCreatedEventArgs.Frame.DOMContentLoaded += (_, _) =>
         {
-            // Add EventListener in the child frame, enabling ExecuteScriptAsync FrameIterations
+            // Add EventListener in the child frame, enabling ExecuteScriptAsync FrameIterations; only
+            // messages posted by the player page, the frame's parent, are run.
             _ = coreWebView2FrameCreatedEventArgs.Frame.ExecuteScriptAsync(@"window.addEventListener('message', function (event) {
+      if (event.source !== window.parent) return;
       try {
         eval(event.data);
       } catch (e) {
@@ -267,6 +267,13 @@ public partial class PlayerControl : UserControl
         };
         nativeWebViewWindow.Initialize(message.Url, message.AfterLoadScript, message.Zoom, message.ZoomControl, PlayerWebView.CoreWebView2.Environment, ViewModel);
         _nativeWebViewWindows[nativeWebViewWindow] = message;
+        // A window closed by the user leaves the list; the last one to go unhooks the owner.
+        nativeWebViewWindow.Closed += (_, _) =>
+        {
+            if (!_nativeWebViewWindows.Remove(nativeWebViewWindow) || _nativeWebViewWindows.Count > 0) return;
+            ownerWindow.LocationChanged -= RepositionNativeWebViews;
+            ownerWindow.SizeChanged -= RepositionNativeWebViews;
+        };
         PositionNativeWebView(nativeWebViewWindow, message);
         nativeWebViewWindow.Show();
     }
@@ -309,7 +316,7 @@ public partial class PlayerControl : UserControl
             ownerWindow.SizeChanged -= RepositionNativeWebViews;
         }
 
-        foreach (var window in _nativeWebViewWindows.Keys)
+        foreach (var window in _nativeWebViewWindows.Keys.ToList())
             window.Close();
         _nativeWebViewWindows.Clear();
     }
@@ -320,6 +327,6 @@ public partial class PlayerControl : UserControl
     /// <returns></returns>
     private async Task ClearWebViewCacheAsync()
     {
-        await Dispatcher.BeginInvoke(async () => { await PlayerWebView.CoreWebView2.Profile.ClearBrowsingDataAsync(); });
+        await await Dispatcher.InvokeAsync(() => PlayerWebView.CoreWebView2.Profile.ClearBrowsingDataAsync());
     }
 }

@@ -69,8 +69,8 @@ public static class StringExtensions
     {
         var result = value.DeserializeJson<Dictionary<string, object>>(settings);
 
-        // A JSON null value makes ToString throw on that entry.
-        return result?.ToDictionary(dictionary => dictionary.Key, dictionary => dictionary.Value.ToString()!) ?? default;
+        // A JSON null value gives a null entry.
+        return result?.ToDictionary(dictionary => dictionary.Key, dictionary => dictionary.Value?.ToString()!) ?? default;
     }
 
     public static T? DeserializeJson<T>(this string value, JsonSerializerSettings? settings = null) where T : class

@@ -13,7 +13,7 @@ namespace Daldavex.Player.Infrastructure.Extensions
                 case IDictionary<string, object> dictWithObjects:
                 {
                     // An empty object dictionary passes, and a null value fails the check.
-                    if (dictWithObjects.Values.All(objectValue => objectValue is string or int))
+                    if (dictWithObjects.Values.All(objectValue => objectValue is string or int or bool))
                     {
                         return dictWithObjects;
                     }

@@ -169,9 +169,10 @@ public abstract class BaseWindowsRegistryRepository<TEntity> : ISystemRegistryRe
 
     public void Delete()
     {
-        // An empty name targets the key itself, so this removes all of its children. The values
-        // held directly on the key are left in place.
-        _registryKey.DeleteSubKeyTree(string.Empty);
+        // Removes all of the key's children. The values held directly on the key are left in
+        // place, and the key itself stays open for later writes.
+        foreach (var subKeyName in _registryKey.GetSubKeyNames())
+            _registryKey.DeleteSubKeyTree(subKeyName);
     }
 
     public void SetSubKeyValue(string subKey, string value)
@@ -257,7 +258,8 @@ public abstract class BaseWindowsRegistryRepository<TEntity> : ISystemRegistryRe
     private object LoadDictionary(string childSubKey, Type dictionaryType)
     {
         var valueType = dictionaryType.GetGenericArguments()[1];
-        var dictionary = Activator.CreateInstance(dictionaryType);
+        // A Dictionary is made for an IDictionary property as well.
+        var dictionary = Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(dictionaryType.GetGenericArguments()));
         var addMethod = dictionaryType.GetMethod("Add");
 
         // A missing child key gives an empty dictionary rather than null. This matches what

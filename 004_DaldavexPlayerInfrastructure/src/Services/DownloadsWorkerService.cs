@@ -125,9 +125,18 @@ namespace Daldavex.Player.Infrastructure.Services
 
 			_loggerService.Debug(_downloadProgressEventArgs.ToString());
 
+			// Each notice carries its own copy, so later reports or the completion reset do not
+			// change it while it is sent.
+			var progress = new DownloadProgressEventArgs
+			{
+				ActualIndex = _downloadProgressEventArgs.ActualIndex,
+				TotalItems = _downloadProgressEventArgs.TotalItems,
+				ActualItemProgress = _downloadProgressEventArgs.ActualItemProgress,
+				GlobalProgress = _downloadProgressEventArgs.GlobalProgress
+			};
 			_ = Task.Run(async () =>
 			{
-				await _mediator.Send(new NotifyMediaDownloadProgressCommand(_downloadProgressEventArgs));
+				await _mediator.Send(new NotifyMediaDownloadProgressCommand(progress));
 			});
 		}
 

@@ -9,8 +9,8 @@ namespace Daldavex.Player.Infrastructure.Services
     internal struct Point
     {
         // Coordinates
-        private long x;
+        private int x;
 
-        private long y;
+        private int y;
     }
 }

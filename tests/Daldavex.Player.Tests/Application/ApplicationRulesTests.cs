@@ -86,6 +86,7 @@ public class ApplicationRulesTests
     [Theory]
     [InlineData("{\"duration\":12}", 12)]
     [InlineData("{\"duration\":\"abc\"}", 7)]
+    [InlineData("{\"duration\":null}", 7)]
     [InlineData("{}", 7)]
     public void Task_parameters_give_an_int_or_the_default_for_a_non_numeric_or_missing_value(string? json, int expected)
     {

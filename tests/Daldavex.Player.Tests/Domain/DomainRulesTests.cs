@@ -29,6 +29,20 @@ public class DomainRulesTests
     }
 
     [Fact]
+    public void Restoring_auto_update_windows_gives_back_the_value_before_the_last_change()
+    {
+        var settings = new SettingsCollection();
+        settings.SetAutoRestart(true, "03:00", true);
+
+        // Still on, at another time: a failed task creation restores "on", however often.
+        settings.SetAutoRestart(true, "05:00", true);
+        settings.RestoreAutoUpdateWindows();
+        Assert.True(settings.AutoUpdateWindows);
+        settings.RestoreAutoUpdateWindows();
+        Assert.True(settings.AutoUpdateWindows);
+    }
+
+    [Fact]
     public void Status_version_changes_raise_their_events_once()
     {
         var status = new StatusAggregate();

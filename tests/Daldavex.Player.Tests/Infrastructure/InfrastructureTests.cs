@@ -10,6 +10,7 @@ using Daldavex.Player.Domain.AggregateModels.ProofOfPlayStats;
 using Daldavex.Player.Domain.AggregateModels.ScheduledPlaylists;
 using Daldavex.Player.Domain.AggregateModels.ScheduledPlaylists.Events;
 using Daldavex.Player.Domain.SeedWork;
+using Daldavex.Player.Infrastructure.Extensions;
 using Daldavex.Player.Tests.Support;
 using Mediator;
 using Microsoft.Extensions.DependencyInjection;
@@ -38,6 +39,15 @@ public class InfrastructureTests
         Assert.Contains(handlerTypes, type => type.GetGenericTypeDefinition() == typeof(INotificationHandler<>));
         Assert.Contains(handlerTypes, type => type.GetGenericTypeDefinition() == typeof(IRequestHandler<,>));
         Assert.Empty(unresolved);
+    }
+
+    [Fact]
+    public void A_registry_dictionary_of_objects_takes_strings_ints_and_bools()
+    {
+        var values = new Dictionary<string, object> { ["name"] = "lobby", ["port"] = 8080, ["enabled"] = true };
+
+        Assert.Same(values, values.ToWindowsRegistryCompatibleDictionary());
+        Assert.Throws<InvalidOperationException>(() => new Dictionary<string, object> { ["at"] = 1.5 }.ToWindowsRegistryCompatibleDictionary());
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using CmsServer;
@@ -17,6 +18,9 @@ using Daldavex.Player.Domain.AggregateModels.ScheduledPlaylists;
 using Daldavex.Player.Domain.AggregateModels.Status;
 using Daldavex.Player.Domain.AggregateModels.WebApps;
 using Daldavex.Player.Tests.Support;
+using Daldavex.Player.Application.Services.Presentation;
+using Daldavex.Player.Helpers;
+using Daldavex.Player.ViewModel;
 using Newtonsoft.Json;
 using Quartz;
 using Quartz.Impl.Matchers;
@@ -87,8 +91,13 @@ public class ContentJobTests
             ]
         }));
 
-        await host.Mediator.Send(new UpdateScheduledContentCommand("s1"));
+        // On a device set to Thai, whose calendar counts other years, the server still gets Gregorian dates.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try { await host.Mediator.Send(new UpdateScheduledContentCommand("s1")); }
+        finally { CultureInfo.CurrentCulture = culture; }
 
+        Assert.StartsWith($"?startDate={now.Year}-", host.Cms.RequestsTo("GET", "v2/content/dailySchedules").Single().Query);
         Assert.Equal(3, host.Get<IScheduledPlaylistsRepository>().Count());
         Assert.NotNull(host.Get<IPlaylistsRepository>().GetSingleById("later"));
         var scheduler = await host.Get<ISchedulerFactory>().GetScheduler();
@@ -144,6 +153,12 @@ public class ContentJobTests
         await Until(() => played.Last().PlaylistId == 12);
         var scheduled = played.Last();
         Assert.Equal(MediaFile(host, song3), Assert.Single(scheduled.Items).MediaUrl);
+
+        // The audio player of a fresh view starts the playlist at its first item.
+        var (mediaPlayer, timer) = (host.Double<IMediaPlayerService>(), Recorder<IDispatcherTimer>.Create().Double);
+        _ = new AudioPlayerControlViewModel(host.Get<IAudioPlaybackService>(), host.Get<IMediaPlayerService>(), timer);
+        host.Get<IAudioPlaybackService>().RaiseAudioPlaylistChangedEvent(this, host.Get<IAudioPlaylistsRepository>().GetSingleById(11));
+        Assert.Equal(new Uri(played.Last().Items[0].MediaUrl), mediaPlayer.CallsTo(nameof(IMediaPlayerService.Play)).Single()[0]);
     }
 
     [Fact]

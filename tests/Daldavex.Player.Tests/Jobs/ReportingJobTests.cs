@@ -133,7 +133,7 @@ public class ReportingJobTests
         var campaignItem = new Item(11, "pl-1", "Spring sale", 5000, 1,
             new TemplateRoot { Name = "Sale", Background = new Background { MediaId = "m1" }, Images = [new Image { MediaId = "m2" }] }, true, false, false);
         campaignItem.Update("#000", "fill", 0, 7, "none", false);
-        playlist.SetItems([campaignItem, new Item(12, "pl-1", "Opening hours", 5000, 2, new TemplateRoot { Videos = [new Video { MediaId = "m3" }] }, true, false, false)]);
+        playlist.SetItems([campaignItem, new Item(12, "pl-1", "Opening hours", 5000, 2, new TemplateRoot { Buttons = [new Button { MediaId = "m4", PressedMediaId = "m5" }], Videos = [new Video { MediaId = "m3" }] }, true, false, false)]);
         var playlists = host.Get<IPlaylistsRepository>();
         playlists.Create(playlist);
         await playlists.UnitOfWork.SaveEntitiesAsync();
@@ -147,7 +147,7 @@ public class ReportingJobTests
         Assert.Equal(2, reports.Count);
         Assert.All(reports, report => Assert.Equal("installation-1", (string)report["installation_id"]!));
         Assert.Equal(["7", "12"], reports.Select(report => (string)report["campaign_id"]!));
-        Assert.Equal(["m1,m2", "m3"], reports.Select(report => (string)report["media_id"]!));
+        Assert.Equal(["m1,m2", "m4,m5,m3"], reports.Select(report => (string)report["media_id"]!));
         Assert.Equal(["Sale", "Opening hours"], reports.Select(report => (string)report["media_name"]!));
         Assert.All(reports, report => Assert.Equal("Lobby", (string)report["playlist_name"]!));
     }

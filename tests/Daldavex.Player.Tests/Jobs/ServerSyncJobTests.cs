@@ -214,6 +214,7 @@ public class ServerSyncJobTests
         scheduled.Create(new ScheduledTask(TaskOperations.RestartApp, DateTime.UtcNow.AddHours(-2), new() { ["at"] = "night" }));
         scheduled.Create(new ScheduledTask(TaskOperations.FindDevice, DateTime.UtcNow.AddHours(-1), new()));
         scheduled.Create(new ScheduledTask(TaskOperations.Log, DateTime.UtcNow.AddDays(1), new()));
+        scheduled.Create(new ScheduledTask(TaskOperations.CleanLog, DateTime.UtcNow.AddSeconds(20), new()));
         scheduled.UnitOfWork.SaveChanges();
         var alerts = new List<bool>();
         host.Get<INotificationsService>().OnAlertsUpdated += (_, alert) => alerts.Add(alert.InternetActivityAlert);
@@ -227,13 +228,13 @@ public class ServerSyncJobTests
         var internetUp = host.Cms.RequestsTo("POST", "v2/notifications").Single();
         AssertSigned(internetUp);
         Assert.Contains("\"EventId\":\"InternetUp\"", internetUp.Body);
-        // The two due tasks are reported (still New, so expired) and removed; the one due tomorrow stays.
+        // The two due tasks are reported (still New, so expired) and removed; those not yet due stay.
         var report = host.Cms.RequestsTo("POST", "v2/scheduledTasks").Single();
         AssertSigned(report);
         Assert.Contains("\"Operation\":\"RestartApp\"", report.Body);
         Assert.Contains("\"Operation\":\"FindDevice\"", report.Body);
         Assert.Contains($"\"TaskState\":{TaskStates.Expired.Id}", report.Body);
-        Assert.Equal(["Log"], scheduled.GetAll().Select(task => task.Operation.Name));
+        Assert.Equal(["Log", "CleanLog"], scheduled.GetAll().Select(task => task.Operation.Name));
         // Offline, the InternetDown event is kept to be sent later.
         Assert.Equal(["InternetDown"], host.Get<INotificationsRepository>().GetAll().Select(notification => notification.EventId));
     }

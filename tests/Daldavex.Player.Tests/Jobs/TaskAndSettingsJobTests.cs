@@ -1,3 +1,4 @@
+using System.Globalization;
 using Daldavex.Player.Application.Commands.Player;
 using Daldavex.Player.Application.Commands.Settings;
 using Daldavex.Player.Application.DTOs.Settings;
@@ -71,8 +72,13 @@ public class TaskAndSettingsJobTests
         var goneTo = new List<int>();
         host.Get<IPlaybackService>().GoToItemExecuted += (_, itemId) => goneTo.Add(itemId);
 
-        await ChangeStatusAsync(host, status => status.SetScheduledTasksVersion("3"));
+        // On a device set to Thai, whose calendar counts other years, the server still gets Gregorian dates.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try { await ChangeStatusAsync(host, status => status.SetScheduledTasksVersion("3")); }
+        finally { CultureInfo.CurrentCulture = culture; }
 
+        Assert.StartsWith($"?startDate={DateTime.UtcNow.Year}-", host.Cms.RequestsTo("GET", "v2/scheduledTasks").Single().Query);
         Assert.Equal(["FindDevice", "GoTo"], host.Get<IScheduledTasksRepository>().GetAll().Select(task => task.Operation.Name).Order());
         var scheduler = await host.Get<ISchedulerFactory>().GetScheduler();
         var jobs = await scheduler.GetJobKeys(GroupMatcher<JobKey>.GroupEquals("TaskScheduleGroup"));

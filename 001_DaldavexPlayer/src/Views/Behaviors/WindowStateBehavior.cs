@@ -333,7 +333,8 @@ namespace Daldavex.Player.Views.Behaviors
         {
             base.OnDetaching();
 
-            // The timer is not stopped here, only unhooked, so ticks after detaching do nothing.
+            // Stopped and unhooked, so the dispatcher no longer holds the timer or this behaviour.
+            _topMostDispatcherTimer.Stop();
             _topMostDispatcherTimer.Tick -= TopMostDispatcherTimer_Elapsed;
         }
     }

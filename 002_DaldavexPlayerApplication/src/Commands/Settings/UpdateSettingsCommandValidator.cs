@@ -18,7 +18,7 @@ public class UpdateSettingsCommandValidator : AbstractValidator<UpdateSettingsCo
         RuleFor(command => command.IdleTime).GreaterThan(5);
         RuleFor(command => command.WebHost).NotEmpty();
         RuleFor(command => command.WebPort).GreaterThan(0).LessThan(65535);
-        RuleFor(command => command.WebScheme).NotEmpty().Matches("https?");
+        RuleFor(command => command.WebScheme).NotEmpty().Matches("^https?$");
         RuleFor(command => command.StorageLocation).NotEmpty();
     }
 }

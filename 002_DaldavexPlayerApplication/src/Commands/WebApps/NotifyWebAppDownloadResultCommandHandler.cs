@@ -27,6 +27,7 @@ public class NotifyWebAppDownloadResultCommandHandler(IWebAppsRepository webApps
         {
             webApp.SetDownloadState(DownloadStates.Failed);
             webAppsRepository.Update(webApp);
+            webAppsRepository.UnitOfWork.SaveChanges();
             return Unit.Value;
         }
         
@@ -37,11 +38,13 @@ public class NotifyWebAppDownloadResultCommandHandler(IWebAppsRepository webApps
         {
             webApp.SetDownloadState(DownloadStates.Failed);
             webAppsRepository.Update(webApp);
+            webAppsRepository.UnitOfWork.SaveChanges();
             return Unit.Value;
         }
         
         webApp.SetDownloaded(extractedPath);
         webAppsRepository.Update(webApp);
+        webAppsRepository.UnitOfWork.SaveChanges();
         
         return Unit.Value;
     }

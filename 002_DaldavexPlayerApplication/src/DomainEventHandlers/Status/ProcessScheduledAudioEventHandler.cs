@@ -87,7 +87,7 @@ internal class ProcessScheduledAudioEventHandler : INotificationHandler<Schedule
 
             await _schedulerService.ScheduleAudioPlaylistsAsync(schedules);
 
-            _loggerService.Debug($"Scheduled audio playlists processed: {schedules}");
+            _loggerService.Debug($"Scheduled audio playlists processed: {string.Join(", ", schedules.Select(schedule => schedule.PlaylistId))}");
         }
         catch (ApiException e)
         {

@@ -86,7 +86,7 @@ internal class ProcessScheduledContentEventHandler : INotificationHandler<Schedu
 
             await _schedulerService.SchedulePlaylistsAsync(schedules);
 
-            _loggerService.Debug($"Scheduled playlists processed: {schedules}");
+            _loggerService.Debug($"Scheduled playlists processed: {string.Join(", ", schedules.Select(schedule => schedule.PlaylistId))}");
         }
         catch (ApiException e)
         {

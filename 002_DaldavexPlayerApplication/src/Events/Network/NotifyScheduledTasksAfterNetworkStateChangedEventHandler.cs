@@ -36,10 +36,9 @@ internal class NotifyScheduledTasksAfterNetworkStateChangedEventHandler : INotif
             return;
         }
 
-        // The cut-off lies 30 seconds after the current time, so tasks that are due within the
-        // next half minute are included as well.
+        // The cut-off is the current time, so a task that is not yet due stays to be run.
         UnreportedScheduledTasksSpecification specification = new UnreportedScheduledTasksSpecification(
-            DateTime.UtcNow.AddSeconds(30));
+            DateTime.UtcNow);
 
         // The page number stays at 1 on purpose. Because every reported batch is removed, the next
         // query's first page already holds the following tasks.

@@ -51,28 +51,35 @@ public class UpdateSoftwareTaskStrategy : ITaskStrategy
             var response = await _softwareService.GetSoftwareByIdAsync(applicationVersionId);
 
             // Download and install run in the background. This method returns InProgress, and no
-            // completion state is reported from here.
+            // completion state is reported from here; a failure there is logged.
             _ = Task.Run(async () =>
             {
-                Action<int> onProgressChanged = (actualProgress) =>
+                try
                 {
-                    _loggerService.Debug($"Downloading Software. Actual progress: {actualProgress}");
-                };
+                    Action<int> onProgressChanged = (actualProgress) =>
+                    {
+                        _loggerService.Debug($"Downloading Software. Actual progress: {actualProgress}");
+                    };
 
-                var updaterApplicationPath = _fileStorageService.GetUpdaterApplicationPath();
-                var app = _fileStorageService.GetApplicationExecutableName();
-                var downloadPath = _fileStorageService.GetUpdatePackageFileName(response.Code);
-                var executionPath = _fileStorageService.GetCurrentExecutionDirectory();
+                    var updaterApplicationPath = _fileStorageService.GetUpdaterApplicationPath();
+                    var app = _fileStorageService.GetApplicationExecutableName();
+                    var downloadPath = _fileStorageService.GetUpdatePackageFileName(response.Code);
+                    var executionPath = _fileStorageService.GetCurrentExecutionDirectory();
 
-                await _notificationsService.NotifyUpgradeDownloadingEventAsync();
-                // The package is checked against the Md5 given by the server. Installation starts
-                // only when the download reports IsCompleted.
-                var downloadCompleted = await _downloadService
-                    .DownloadAsync(new DownloadTask { Url = response.Url, Md5 = response.Md5, Id = Guid.NewGuid(), DownloadPath = downloadPath }, onProgressChanged);
-                if (downloadCompleted.IsCompleted)
+                    await _notificationsService.NotifyUpgradeDownloadingEventAsync();
+                    // The package is checked against the Md5 given by the server. Installation starts
+                    // only when the download reports IsCompleted.
+                    var downloadCompleted = await _downloadService
+                        .DownloadAsync(new DownloadTask { Url = response.Url, Md5 = response.Md5, Id = Guid.NewGuid(), DownloadPath = downloadPath }, onProgressChanged);
+                    if (downloadCompleted.IsCompleted)
+                    {
+                        await _notificationsService.NotifyUpgradeInstallingEventAsync(response.Code);
+                        _systemService.UpdateSoftware(downloadPath, executionPath, updaterApplicationPath, app);
+                    }
+                }
+                catch (Exception ex)
                 {
-                    await _notificationsService.NotifyUpgradeInstallingEventAsync(response.Code);
-                    _systemService.UpdateSoftware(downloadPath, executionPath, updaterApplicationPath, app);
+                    _loggerService.Error($"Updating software. ApplicationVersionId: {applicationVersionId}", ex);
                 }
             });
 

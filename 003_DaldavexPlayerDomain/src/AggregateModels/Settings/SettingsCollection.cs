@@ -34,6 +34,7 @@ public class SettingsCollection : Entity
     public bool AutoRestart { get; private set; }
     [RegistrySubKey(false)]
     public bool AutoUpdateWindows { get; private set; }
+    private bool _previousAutoUpdateWindows;
     [RegistrySubKey("03:00")]
     public string AutoRestartTime   { get; private set; }
     [RegistrySubKey(true)]
@@ -277,6 +278,7 @@ public class SettingsCollection : Entity
         }
 
         AddDomainEvent(new AutoRestartSettingChangedEvent(this));
+        _previousAutoUpdateWindows = AutoUpdateWindows;
         AutoUpdateWindows = autoUpdateWindows;
         AutoRestart     = autoRestart;
         AutoRestartTime = autoRestartTime;
@@ -284,9 +286,8 @@ public class SettingsCollection : Entity
 
     public void RestoreAutoUpdateWindows()
     {
-        // Flips the flag instead of setting a value, so calling it twice leaves AutoUpdateWindows
-        // where it started.
-        AutoUpdateWindows = !AutoUpdateWindows;
+        // Back to the value before the last SetAutoRestart, however often it is called.
+        AutoUpdateWindows = _previousAutoUpdateWindows;
     }
 
     /// <summary>
@@ -678,7 +679,7 @@ public class SettingsCollection : Entity
             return;
         }
 
-        InstallationDate = DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz");
+        InstallationDate = DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz", CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -691,13 +692,13 @@ public class SettingsCollection : Entity
             return;
         }
 
-        LastUpdateDate = DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz");
+        LastUpdateDate = DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz", CultureInfo.InvariantCulture);
     }
 
     public void UpdateLastStartDate()
     {
         // Overwritten on every call, unlike the install and update dates.
-        LastStartDate = DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz");
+        LastStartDate = DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz", CultureInfo.InvariantCulture);
     }
 
   

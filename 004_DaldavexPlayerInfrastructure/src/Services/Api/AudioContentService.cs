@@ -20,6 +20,6 @@ internal class AudioContentService : ApiRestClientService, IAudioContentService
     public Task<DailyScheduleAudioResponse> GetDailySchedulesAsync(DateTime startDate, DateTime endDate)
     {
         return ExecuteGetAsync<DailyScheduleAudioResponse>(
-            $"/dailySchedules?startDate={startDate:yyyy-MM-dd}&endDate={endDate:yyyy-MM-dd}");
+            FormattableString.Invariant($"/dailySchedules?startDate={startDate:yyyy-MM-dd}&endDate={endDate:yyyy-MM-dd}"));
     }
 }

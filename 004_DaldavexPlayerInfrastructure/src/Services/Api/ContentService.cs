@@ -1,3 +1,4 @@
+using System.Globalization;
 using Daldavex.Player.Application.DTOs.Api.Playlists;
 using Daldavex.Player.Application.Services.Infrastructure.Api;
 
@@ -22,8 +23,8 @@ internal class ContentService(IApiRestClient apiRestClient)
         // Only the date part is sent, so the time of day in either argument has no effect on the
         // query.
         var format = "yyyy-MM-dd";
-        var startDateFormat = startDate.ToString(format);
-        var endDateFormat = endDate.ToString(format);
+        var startDateFormat = startDate.ToString(format, CultureInfo.InvariantCulture);
+        var endDateFormat = endDate.ToString(format, CultureInfo.InvariantCulture);
         return ExecuteGetAsync<DailyScheduleResponse>($"/dailySchedules?startDate={startDateFormat}&endDate={endDateFormat}");
     }
 }

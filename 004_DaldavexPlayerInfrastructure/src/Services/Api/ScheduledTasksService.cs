@@ -1,3 +1,4 @@
+using System.Globalization;
 using Daldavex.Player.Application.DTOs.Api.ScheduledTasks;
 using Daldavex.Player.Application.Services.Infrastructure.Api;
 
@@ -13,8 +14,8 @@ internal class ScheduledTasksService(IApiRestClient apiRestClient)
         // Only dates are sent, so the time of day is dropped. The query string follows the base
         // URL directly, with no sub-path.
         var format = "yyyy-MM-dd";
-        var startDateFormat = startDate.ToString(format);
-        var endDateFormat = endDate.ToString(format);
+        var startDateFormat = startDate.ToString(format, CultureInfo.InvariantCulture);
+        var endDateFormat = endDate.ToString(format, CultureInfo.InvariantCulture);
         var response = await ExecuteGetAsync<ScheduledTasksResponse>($"?startDate={startDateFormat}&endDate={endDateFormat}");
         return response;
     }

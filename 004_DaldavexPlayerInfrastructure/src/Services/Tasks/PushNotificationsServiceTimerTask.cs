@@ -114,9 +114,10 @@ internal class PushNotificationsServiceTimerTask : BaseTimerTask, IPushNotificat
 
     private async Task ReceiveAsync(CancellationToken cancellationToken)
     {
-        // Each message is read in one 10 KB receive, so only that much of a longer text message
-        // reaches ProcessMessageAsync.
+        // Receives of up to 10 KB are gathered until the end of the message, so a longer or
+        // fragmented text message reaches ProcessMessageAsync whole.
         var buffer = new byte[1024 * 10];
+        using var message = new MemoryStream();
 
         while (_webSocket.State == WebSocketState.Open)
             try
@@ -126,9 +127,12 @@ internal class PushNotificationsServiceTimerTask : BaseTimerTask, IPushNotificat
                 switch (result.MessageType)
                 {
                     case WebSocketMessageType.Text:
-                        // Only result.Count bytes are decoded, because the buffer is reused across
+                        // Only result.Count bytes are kept, because the buffer is reused across
                         // receives.
-                        await ProcessMessageAsync(Encoding.UTF8.GetString(buffer, 0, result.Count));
+                        message.Write(buffer, 0, result.Count);
+                        if (!result.EndOfMessage) break;
+                        await ProcessMessageAsync(Encoding.UTF8.GetString(message.GetBuffer(), 0, (int)message.Length));
+                        message.SetLength(0);
                         break;
 
                     case WebSocketMessageType.Close:
@@ -144,8 +148,9 @@ internal class PushNotificationsServiceTimerTask : BaseTimerTask, IPushNotificat
             {
                 _loggerService.Debug("Pns connection down!");
 
-                // After a socket error the connect cycle runs again from inside the loop.
-                await Execute(cancellationToken);
+                // After a socket error the loop ends; Execute restarts the timer, whose next tick
+                // connects again.
+                return;
             }
     }
 

@@ -69,10 +69,10 @@ public class ProcessService : IProcessService
             return;
         }
 
-        ManagementObjectSearcher searcher = new ManagementObjectSearcher
+        using ManagementObjectSearcher searcher = new ManagementObjectSearcher
             ("Select * From Win32_Process Where ParentProcessID=" + processId);
 
-        ManagementObjectCollection collection = searcher.Get();
+        using ManagementObjectCollection collection = searcher.Get();
         foreach (ManagementObject @object in collection)
         {
             KillProcessAndChildren(Convert.ToInt32(@object["ProcessID"]));

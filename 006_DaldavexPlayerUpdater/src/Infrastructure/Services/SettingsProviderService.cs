@@ -7,7 +7,7 @@ internal class SettingsProviderService : ISettingsProviderService
 {
     public bool AutoRestartEnabled()
     {
-        RegistryKey? registry = GetRegistry();
+        using RegistryKey? registry = GetRegistry();
         var autoRestart = registry?.GetValue("AutoRestart");
 
         if (autoRestart == null) return false;
@@ -17,7 +17,7 @@ internal class SettingsProviderService : ISettingsProviderService
 
     public bool AutoUpdateWindowsEnabled()
     {
-        RegistryKey? registry = GetRegistry();
+        using RegistryKey? registry = GetRegistry();
         var autoUpdateWindows = registry?.GetValue("AutoUpdateWindows");
 
         if (autoUpdateWindows == null) return false;
@@ -26,7 +26,7 @@ internal class SettingsProviderService : ISettingsProviderService
 
     public string GetAutoRestartTime()
     {
-        RegistryKey? registry = GetRegistry();
+        using RegistryKey? registry = GetRegistry();
         var autoRestartTime = registry?.GetValue("AutoRestartTime");
         // Falls back to "03:00" when the value or key is absent.
         return autoRestartTime?.ToString() ?? "03:00";

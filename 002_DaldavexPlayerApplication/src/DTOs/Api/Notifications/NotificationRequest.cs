@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Daldavex.Player.Application.DTOs.Api.Notifications;
 
 /// <summary>
@@ -13,7 +15,7 @@ public partial class NotificationRequest
     public NotificationRequest(string eventId) : this(
         Guid.NewGuid().ToString().Replace("-", ""),
         eventId,
-        DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz"),
+        DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz", CultureInfo.InvariantCulture),
         null)
     {
     }
@@ -26,7 +28,7 @@ public partial class NotificationRequest
     public NotificationRequest(string eventId, Dictionary<string, string>? parameters) : this(
         Guid.NewGuid().ToString().Replace("-", ""),
         eventId,
-        DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz"),
+        DateTime.UtcNow.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss.ffffzzzz", CultureInfo.InvariantCulture),
         parameters)
     {
     }

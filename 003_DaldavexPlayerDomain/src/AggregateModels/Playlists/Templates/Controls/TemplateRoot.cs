@@ -56,6 +56,10 @@ public class TemplateRoot
                 mediaIds.Add(image.MediaId);
             }
         });
+        Buttons?.ForEach(button =>
+        {
+            mediaIds.AddRange(new[] { button.MediaId, button.PressedMediaId }.Where(mediaId => !string.IsNullOrWhiteSpace(mediaId)));
+        });
         Videos?.ForEach(video =>
         {
             if (!string.IsNullOrWhiteSpace(video.MediaId))
