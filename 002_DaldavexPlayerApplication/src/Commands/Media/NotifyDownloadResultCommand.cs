@@ -44,6 +44,7 @@ public class NotifyDownloadResultCommandHandler : IRequestHandler<NotifyDownload
     multimedia.SetDownloadState(request.Success ? DownloadStates.Downloaded : DownloadStates.Failed);
 
     _multimediaRepository.Update(multimedia);
+    _multimediaRepository.UnitOfWork.SaveChanges();
 
     // A rejected file (for example a checksum that does not match) is removed, so no later check
     // by length takes it for a complete download.
