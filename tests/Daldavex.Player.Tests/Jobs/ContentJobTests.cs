@@ -10,6 +10,7 @@ using Daldavex.Player.Application.DTOs.Api.Playlists;
 using Daldavex.Player.Application.DTOs.Api.Templates.Controls;
 using Daldavex.Player.Application.DTOs.Pns;
 using Daldavex.Player.Application.Services;
+using Daldavex.Player.Application.Services.Presentation;
 using Daldavex.Player.Application.Services.Infrastructure;
 using Daldavex.Player.Domain.AggregateModels.AudioPlaylists;
 using Daldavex.Player.Domain.AggregateModels.Media;
@@ -17,9 +18,8 @@ using Daldavex.Player.Domain.AggregateModels.Playlists;
 using Daldavex.Player.Domain.AggregateModels.ScheduledPlaylists;
 using Daldavex.Player.Domain.AggregateModels.Status;
 using Daldavex.Player.Domain.AggregateModels.WebApps;
-using Daldavex.Player.Tests.Support;
-using Daldavex.Player.Application.Services.Presentation;
 using Daldavex.Player.Helpers;
+using Daldavex.Player.Tests.Support;
 using Daldavex.Player.ViewModel;
 using Newtonsoft.Json;
 using Quartz;
@@ -155,10 +155,10 @@ public class ContentJobTests
         Assert.Equal(MediaFile(host, song3), Assert.Single(scheduled.Items).MediaUrl);
 
         // The audio player of a fresh view starts the playlist at its first item.
-        var (mediaPlayer, timer) = (host.Double<IMediaPlayerService>(), Recorder<IDispatcherTimer>.Create().Double);
-        _ = new AudioPlayerControlViewModel(host.Get<IAudioPlaybackService>(), host.Get<IMediaPlayerService>(), timer);
-        host.Get<IAudioPlaybackService>().RaiseAudioPlaylistChangedEvent(this, host.Get<IAudioPlaylistsRepository>().GetSingleById(11));
-        Assert.Equal(new Uri(played.Last().Items[0].MediaUrl), mediaPlayer.CallsTo(nameof(IMediaPlayerService.Play)).Single()[0]);
+        var audioPlayback = host.Get<IAudioPlaybackService>();
+        _ = new AudioPlayerControlViewModel(audioPlayback, host.Get<IMediaPlayerService>(), Recorder<IDispatcherTimer>.Create().Double);
+        audioPlayback.RaiseAudioPlaylistChangedEvent(this, host.Get<IAudioPlaylistsRepository>().GetSingleById(11));
+        Assert.Equal(new Uri(played.Last().Items[0].MediaUrl), host.Double<IMediaPlayerService>().CallsTo(nameof(IMediaPlayerService.Play)).Single()[0]);
     }
 
     [Fact]
